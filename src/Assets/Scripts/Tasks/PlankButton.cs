@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class PlankButton : MonoBehaviour
+{
+    PlankScript plankMaker;
+    Collider2D collider;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        plankMaker = transform.parent.GetComponent<PlankScript>();
+    }
+
+    void OnMouseOver()
+    {
+        if(Input.GetMouseButtonDown(0))
+        {
+            //publish an eventmanager event that we want to start plank production
+            Singleton<EventManager>.Instance.CreateNewPlankEvent(plankMaker);
+
+            // turns off the selection shader after the good has been selected
+            Singleton<ResourceObjects>.Instance.DeSelect();
+        }
+    }
+    private void OnEnable()
+    {
+        // we want to turn on the button right before we turn off the camera on the onslaught
+        GetComponent<Collider2D>().enabled = true;
+    }
+    private void OnDisable()
+    {
+        // turns the button off to avoid accidental building during events like the onslaught
+        GetComponent<Collider2D>().enabled = false;
+    }
+
+}
