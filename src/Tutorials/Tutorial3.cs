@@ -55,7 +55,7 @@ public class Tutorial3 : TutorialObject
         {
             if (LessonsArray[0])
             {
-                if (Singleton<InterfaceManager>.Instance.State == InterfaceState.Default)
+                if (Singleton<InterfaceManager>.Instance.State == selectedScript.infoState.Building)
                 {
                     LessonsArray[0] = false;
                     PlayCheckboxAnimation();

@@ -43,7 +43,7 @@ public class MainMenu : MonoBehaviour
 
         CheckPref(TUTORIAL, true);
         SetTutorialUI();
-        Cursor.SetCursor(Resources.Load<Texture2D>("Sprites/cursor"), Vector2.zero, CursorMode.ForceSoftware);
+        Cursor.SetCursor(UnityEngine.Resources.Load<Texture2D>("Sprites/cursor"), Vector2.zero, CursorMode.ForceSoftware);
         mainPanel.SetActive(true);
         if (PlayerPrefs.HasKey("MusicVolume")) // music sound
         {
@@ -434,6 +434,18 @@ public class MainMenu : MonoBehaviour
         }
         KeyManager.Instance.ChangeKeys(keyType, keyEvent.keyCode);
         ChangeKeyArray();
+    }
+
+    // catches the key the player presses after a key button
+    void OnGUI()
+    {
+        keyEvent = Event.current;
+        if (waitForKey && keyEvent.isKey)
+        {
+            newKey = keyEvent.keyCode;
+            waitForKey = false;
+            ChangeKey();
+        }
     }
 
     // this function is called when a key button is pressed

@@ -124,7 +124,7 @@ public class LevelManager : Singleton<LevelManager>
 
     private void GetEnemyArray()
     {
-        TextAsset mytxtData = (TextAsset)Resources.Load("EnemyWaves");
+        TextAsset mytxtData = (TextAsset)UnityEngine.Resources.Load("EnemyWaves");
         string txt = mytxtData.text.Replace(System.Environment.NewLine, string.Empty);
         enemyWaves = txt.Split('-');
     }
@@ -173,6 +173,7 @@ public class LevelManager : Singleton<LevelManager>
         moveCamera.PlaceCamera(Tiles[spawnPosition].WorldPosition);
 
         Singleton<EventManager>.Instance.SetPlayer(player);
+        Singleton<MiniMapScript>.Instance.SetPlayer(player.gameObject);
     }
 
     public bool InBounds(Point position)
@@ -217,6 +218,7 @@ public class LevelManager : Singleton<LevelManager>
         this.maxTile = Tiles[new Point(mapXSize - 1, mapYSize - 1)].transform.position;
 
         moveCamera.SetLimits(new Vector3(this.maxTile.x + TileSize, this.maxTile.y - TileSize), TileSize);
+        Singleton<MiniMapScript>.Instance.SetLimits(moveCamera);
 
         SpawnOcean();
 
@@ -268,7 +270,7 @@ public class LevelManager : Singleton<LevelManager>
 
     private string[] CalculateMap()
     {
-        TextAsset mytxtData = (TextAsset)Resources.Load("Map");
+        TextAsset mytxtData = (TextAsset)UnityEngine.Resources.Load("Map");
         string txt = mytxtData.text.Replace(System.Environment.NewLine, string.Empty) ;
         return txt.Split('-');
     }
