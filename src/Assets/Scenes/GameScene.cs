@@ -42,6 +42,7 @@ public static partial class Scenes
         spikeTrap.damage = 10;
         AllyTurretScript allyTurret = Building<AllyTurretScript>("AllyTurret", prefabs, 2, 500, true);
         allyTurret.damage = 5;
+        Set(allyTurret, "myProjectile", coconut);
         hut.buildingName = "Hut";
         hut.wittyComment = "Home sweet hut";
         storage.buildingName = "Storage";
@@ -151,7 +152,7 @@ public static partial class Scenes
         AllyEventManager[] allyPanels = new AllyEventManager[4];
         for (int i = 0; i < allyPanels.Length; i++)
         {
-            allyPanels[i] = Add<AllyEventManager>("AllyPanel" + i, ui.allyMenu.transform);
+            allyPanels[i] = Add<AllyEventManager>("AllyPanel" + i, ui.transform);
             Off(allyPanels[i].gameObject);
             allyPanels[i].ally = ally.gameObject;
             allyPanels[i].myToggleGroup = new Toggle[5];
@@ -519,7 +520,7 @@ public static partial class Scenes
         if (weapon)
         {
             GameObject range = Obj("Range", template.transform);
-            range.AddComponent<SpriteRenderer>().sprite = Blank(10);
+            range.AddComponent<SpriteRenderer>().sprite = Blank(16);
             range.AddComponent<BoxCollider2D>().isTrigger = true;
             range.AddComponent<RangeScript>();
         }
