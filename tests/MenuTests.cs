@@ -75,4 +75,73 @@ public class MenuTests
         Object.FindObjectOfType<MainMenu>().QuitGame();
         Assert.True(Host.QuitRequested);
     }
+
+    [Fact]
+    public void M2_TheSettingsWriteTheirPrefs()
+    {
+        Play.Boot();
+        MainMenu menu = Object.FindObjectOfType<MainMenu>();
+        menu.OpenSettings();
+        Assert.True(menu.settingsPanel.activeSelf && !menu.mainPanel.activeSelf);
+        menu.musicVolumeSlider.value = 0.75f;
+        menu.changeMusicVolume();
+        Assert.Equal(0.75f, PlayerPrefs.GetFloat("MusicVolume"));
+        Assert.Equal(0.75f, menu.music.GetComponent<AudioSource>().volume);
+        Assert.Equal("75", menu.musicValue.text);
+        menu.soundEffectSlider.value = 0.25f;
+        menu.changeSoundEffects();
+        Assert.Equal(0.25f, PlayerPrefs.GetFloat("SoundEffectsVolume"));
+        Assert.Equal("25", menu.soundEffectsValue.text);
+        menu.difficultySlider.value = 2;
+        menu.ChangeDifficulty();
+        Assert.Equal(2, PlayerPrefs.GetInt("Difficulty"));
+        menu.yesGrid.isOn = false;
+        menu.toggleGrid();
+        Assert.Equal(0, PlayerPrefs.GetInt("Grid"));
+        menu.leftInteract.isOn = false;
+        menu.toggleInteraction();
+        Assert.Equal(0, PlayerPrefs.GetInt("Interaction"));
+        menu.tutorialOn.isOn = false;
+        menu.SetTutorialPref();
+        Assert.Equal(0, PlayerPrefs.GetInt("tutorial"));
+        menu.HideSettingsPanel();
+        Assert.True(menu.mainPanel.activeSelf && !menu.settingsPanel.activeSelf);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void M3_AKeyPressedAfterAKeyButtonBecomesTheBinding()
+    {
+        Play.Boot();
+        MainMenu menu = Object.FindObjectOfType<MainMenu>();
+        menu.OpenSettings();
+        menu.ToggleKeysPanel();
+        Assert.True(menu.keyPanel.activeSelf && !menu.settingsPanel.activeSelf);
+        Play.Press(KeyCode.J);
+        Assert.Equal("B", PlayerPrefs.GetString("Building"));
+        menu.StartAssignment("building");
+        Play.Press(KeyCode.K);
+        Assert.Equal("K", menu.buildingText.text);
+        Assert.Equal("K", PlayerPrefs.GetString("Building"));
+        Assert.Equal(KeyCode.K, KeyManager.Instance.Building);
+        Play.Press(KeyCode.L);
+        Assert.Equal(KeyCode.K, KeyManager.Instance.Building);
+        menu.ToggleKeysPanel();
+        Assert.True(menu.settingsPanel.activeSelf && !menu.keyPanel.activeSelf);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void KeysChangeOnlyWhileTheKeyManagerIsNotReady()
+    {
+        Play.Game();
+        Assert.True(KeyManager.Instance.ready);
+        KeyManager.Instance.ChangeKeys("weapon", KeyCode.K);
+        Assert.Equal(KeyCode.V, KeyManager.Instance.Weapons);
+        Assert.Equal("V", PlayerPrefs.GetString("Weapon"));
+        KeyManager.Instance.ready = false;
+        KeyManager.Instance.ChangeKeys("weapon", KeyCode.K);
+        Assert.Equal(KeyCode.K, KeyManager.Instance.Weapons);
+        Assert.Equal("K", PlayerPrefs.GetString("Weapon"));
+    }
 }

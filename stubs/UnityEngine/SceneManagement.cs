@@ -1,11 +1,32 @@
-// Stand-in for Unity's engine: scenes, their loading and AsyncOperation, plain and written from the game's calls.
+// Stand-in for Unity's engine: scenes, their loading, AsyncOperation and UnityEvent, plain and written from the game's calls.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
 
 namespace UnityEngine.Events
 {
+    public delegate void UnityAction<T0>(T0 arg0);
+
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+    // The listeners of a UI value, such as a toggle's.
+    public class UnityEvent<T0>
+    {
+        List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call)
+        {
+            listeners.Add(call);
+        }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> call in listeners.ToArray())
+            {
+                call(arg0);
+            }
+        }
+    }
 }
 
 namespace UnityEngine

@@ -161,6 +161,8 @@ public static partial class Scenes
             {
                 allyPanels[i].myToggleGroup[j] = Add<Toggle>(tasks[j], allyPanels[i].transform);
                 allyPanels[i].myToggleGroup[j].isOn = j == 0;
+                AllyEventManager panel = allyPanels[i];
+                allyPanels[i].myToggleGroup[j].onValueChanged.AddListener(on => panel.ChoseEvent(true));
             }
         }
         Set(allies, "allyPanels", allyPanels);
@@ -431,7 +433,7 @@ public static partial class Scenes
             (UpgradeTokens.SapTower, 2, none),
             (UpgradeTokens.AllyTurret, 2, none),
             (UpgradeTokens.PlankMaker2, 2, new[] { UpgradeTokens.PlankMaker }),
-            (UpgradeTokens.HutLevel3, 2, new[] { UpgradeTokens.HutLevel2 }),
+            (UpgradeTokens.HutLevel3, 1, new[] { UpgradeTokens.HutLevel2 }),
             (UpgradeTokens.StorageHut3, 2, new[] { UpgradeTokens.StorageHut2 }),
             (UpgradeTokens.Catapult3, 2, new[] { UpgradeTokens.Catapult2 }),
             (UpgradeTokens.AllyTurret2, 2, new[] { UpgradeTokens.AllyTurret }),

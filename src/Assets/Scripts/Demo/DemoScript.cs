@@ -21,6 +21,7 @@ public class DemoScript : Singleton<DemoScript>
 
     public void SpawnBuildings()
     {
+        Singleton<LevelManager>.Instance.SpawnHut();
         Singleton<GameManager>.Instance.SpawnAlly();
         Singleton<GameManager>.Instance.SpawnAlly();
         Singleton<GameManager>.Instance.SpawnAlly();
@@ -43,7 +44,6 @@ public class DemoScript : Singleton<DemoScript>
         Singleton<LevelManager>.Instance.SetTileBuildStatus(new Point(23, 26), new Point(26, 29), false);
         tempStorage.SetUp(new Point(24, 28), new Point(-1, -2), new Point(2, 1));
         tempStorage.Upgrade();
-        Singleton<LevelManager>.Instance.SpawnHut();
 
         CatapultScript tempCatapult = Instantiate(Catapult, Singleton<LevelManager>.Instance.Tiles[new Point(16, 25)].GetComponent<TileScript>().WorldPosition, Quaternion.identity)
         .GetComponent<CatapultScript>();

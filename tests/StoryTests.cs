@@ -1,0 +1,176 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+//The first enemies, the boss waves with the ally and the volcano, the allies and the cheats
+public class StoryTests
+{
+    private static T Private<T>(object target, string field)
+    {
+        return Play.Private<T>(target, field);
+    }
+
+    private static System.Collections.Generic.List<EventObject> Queue(AllyScript ally)
+    {
+        return Private<System.Collections.Generic.List<EventObject>>(ally, "myQueue");
+    }
+
+    private static GameManager Game
+    {
+        get { return GameManager.Instance; }
+    }
+
+    [Fact]
+    public void S1_TheFirstEnemiesBeatStevieUpBeforeTheFirstWave()
+    {
+        Play.Game();
+        PlayerScript player = Play.Player;
+        Text bubble = Private<Text>(Game, "bubbleText");
+        Play.Until(() => Private<GameObject>(Game, "skipButton").activeSelf, 61, "the first enemies", 0.05f);
+        Assert.True(Private<GameObject>(CutSceneManager.Instance, "cinematicBars").activeSelf);
+        Assert.Equal("Who are you?", bubble.text);
+        FirstEnemy enemy = Private<FirstEnemy>(Game, "enemy1");
+        Play.Until(() => enemy.walkComplete && player.GridPosition == new Point(14, 31), 30, "the enemies and Stevie to meet", 0.05f);
+        Play.Until(() => bubble.text == "Hey, that is my stuff!", 10, "the second line", 0.05f);
+        Play.Until(() => Private<bool>(Game, "fadeBlack"), 10, "the beating", 0.05f);
+        Assert.True(player.GetComponent<Animator>().IsTriggerSet("Fallen"));
+        Assert.True(Private<Canvas>(Game, "storyCanvas").GetComponent<Animator>().IsTriggerSet("FadeToBlack"));
+        Play.Until(() => enemy == null, 15, "the enemies to leave", 0.05f);
+        Assert.Equal(State.Researching, player.GetQueue()[0].Event);
+        Cutscene2 cutscene2 = Private<GameObject>(Game, "CutScene2").GetComponent<Cutscene2>();
+        Play.Until(() => cutscene2.gameObject.activeSelf, 30, "Stevie to reach the hammock", 0.05f);
+        Assert.True(ObjectiveManager.Instance.weaponMenuOpen && ObjectiveManager.Instance.researchMenuOpen);
+        Assert.Equal("Ouch, they took some of my things.", cutscene2.bubbleText.text);
+        Play.Click();
+        Assert.Equal("I had better get ready for the next ones.", cutscene2.bubbleText.text);
+        Play.Click();
+        Assert.False(cutscene2.gameObject.activeSelf);
+        Assert.False(Private<GameObject>(CutSceneManager.Instance, "cinematicBars").activeSelf);
+        Play.Until(() => Game.activeWave, 3, "the first wave");
+        Assert.Equal(1, Game.waveNumber);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void S1_SkippingGoesStraightToTheFirstWave()
+    {
+        Play.Game();
+        Play.Until(() => Private<GameObject>(Game, "skipButton").activeSelf, 61, "the first enemies", 0.05f);
+        FirstEnemy enemy = Private<FirstEnemy>(Game, "enemy1");
+        Game.SkipLevel1();
+        Play.Frames(Play.Frame);
+        Assert.True(enemy == null);
+        Assert.False(Private<GameObject>(Game, "skipButton").activeSelf);
+        Assert.False(Private<GameObject>(Game, "stevieBoi").activeSelf);
+        Play.Until(() => Game.activeWave, 3, "the first wave");
+        Play.NoErrors();
+    }
+
+    //The first wave, then the cheat's way to the next boss wave, which spawns and is killed
+    private static void BossWave(System.Action jump)
+    {
+        Play.Game();
+        Play.FirstWave();
+        Play.EndWave();
+        jump();
+        Play.Until(() => Game.activeWave && Private<Waves>(Game, "currentWave").Enemies.Count == 0, 30, "the boss wave", 0.05f);
+        Assert.Contains(Play.Enemies, e => e.myType.myType == EnemyTypeEnum.Boss);
+        Play.EndWave();
+    }
+
+    [Fact]
+    public void S2_AfterTheFirstBossWaveAnAllyArrives()
+    {
+        BossWave(() => Game.JumpToAlly());
+        Assert.Equal(2, Game.gameLevel);
+        CutsceneAllyArrives cutscene = Object.FindObjectOfType<CutsceneAllyArrives>();
+        Assert.True(Private<GameObject>(CutSceneManager.Instance, "cinematicBars").activeSelf);
+        Text ally = Private<Text>(cutscene, "allyBubbleText");
+        Text stevie = Private<Text>(cutscene, "playerBubbleText");
+        Play.Until(() => ally.text == "Hey, you there!", 60, "the ally to reach the hut", 0.05f);
+        Assert.Equal(0, Game.GameSpeed);
+        Play.Click();
+        Assert.Equal("Those monsters chased me off my boat.", ally.text);
+        Play.Click();
+        Assert.Equal("You are safe here.", stevie.text);
+        Play.Click();
+        Assert.Equal("I can help you gather.", ally.text);
+        Play.Click();
+        Assert.Equal("Welcome aboard.", stevie.text);
+        Assert.Empty(AllyManager.Instance.allies);
+        Play.Click();
+        Assert.Single(AllyManager.Instance.allies);
+        Assert.False(cutscene.gameObject.activeSelf);
+        Assert.True(ObjectiveManager.Instance.allyMenuOpen);
+        Assert.Equal(1, Game.GameSpeed);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void S2_SkippingTheAllyCutsceneStillBringsTheAlly()
+    {
+        BossWave(() => Game.JumpToAlly());
+        CutsceneAllyArrives cutscene = Object.FindObjectOfType<CutsceneAllyArrives>();
+        Play.Frames(1);
+        CutSceneManager.Instance.SkipCutScene();
+        Play.Frames(Play.Frame);
+        Assert.Single(AllyManager.Instance.allies);
+        Assert.False(cutscene.gameObject.activeSelf);
+        Assert.True(ObjectiveManager.Instance.allyMenuOpen);
+        Assert.False(Private<GameObject>(CutSceneManager.Instance, "cinematicBars").activeSelf);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void S3_AllyTasksTurretsAndNewAllies()
+    {
+        Play.Game();
+        Play.FirstWave();
+        Play.EndWave();
+        Game.SpawnAlly();
+        AllyScript ally = AllyManager.Instance.allies[0];
+        AllyEventManager panel = ally.MyManager;
+        Toggle[] tasks = panel.myToggleGroup;
+        Play.Frames(0.1f);
+        tasks[0].isOn = false;
+        tasks[1].isOn = true;
+        Assert.Equal(State.Chopping, Queue(ally)[0].Event);
+        TreeScript first = Queue(ally)[0].Tree;
+        Play.Until(() => first == null, 60, "the first tree", 0.05f);
+        Play.Until(() => Queue(ally).Count > 0 && Queue(ally)[0].Event == State.Chopping && Queue(ally)[0].Tree != null, 30, "the next tree", 0.05f);
+        Play.Frames(0.1f);
+        Game.AddResources(new Resources(50, 0, 0, 0));
+        Assert.True(tasks[0].isOn && !tasks[1].isOn);
+        tasks[0].isOn = false;
+        tasks[1].isOn = true;
+        Assert.Equal("Too much wood", Play.Warning);
+        Assert.True(tasks[0].isOn);
+
+        tasks[0].isOn = false;
+        tasks[2].isOn = true;
+        Play.Frames(0.1f);
+        Assert.Equal(State.Minning, Queue(ally).Last().Event);
+        tasks[2].isOn = false;
+        tasks[3].isOn = true;
+        Assert.Equal("No available plank maker", Play.Warning);
+        tasks[0].isOn = false;
+        tasks[4].isOn = true;
+        Play.Frames(0.1f);
+        Assert.Equal(State.Harvest, Queue(ally).Last().Event);
+
+        GameManager.Instance.SetResearchComplete(UpgradeTokens.AllyTurret);
+        Game.MyHut.Deposite(new Resources(0, 0, 10, 0));
+        AllyTurretScript turret = Play.Build("Ally Turret", 13, 25).GetComponent<AllyTurretScript>();
+        Assert.Same(turret, ally.myTurret);
+        Play.Until(() => Game.activeWave, 420, "the second wave", 0.1f);
+        Play.Until(() => !ally.gameObject.activeSelf, 30, "the ally to man the turret", 0.05f);
+        Assert.True(Private<bool>(turret, "attacking"));
+        Game.waveNumber = 6;
+        Play.EndWave();
+        Assert.Equal(2, AllyManager.Instance.allies.Count);
+        Assert.True(ally.gameObject.activeSelf);
+        Play.NoErrors();
+    }
+}
