@@ -173,4 +173,184 @@ public class StoryTests
         Assert.True(ally.gameObject.activeSelf);
         Play.NoErrors();
     }
+
+    //Clicks the dock's build button and waits until the player has delivered what he could
+    private static void BuildDock(ConstructionScript dock, Resources deposit)
+    {
+        Game.MyHut.Deposite(deposit);
+        Play.Aim(dock.transform.GetChild(1).gameObject);
+        Play.Click();
+        Assert.Equal(State.Building, Play.Player.GetQueue().Last().Event);
+        Play.Until(() => Play.Player.GetQueue().Count == 0, 90, "the dock's resources", 0.05f);
+    }
+
+    [Fact]
+    public void S4_AfterTheSecondBossWaveTheVolcanoWakesAndTheShipWins()
+    {
+        BossWave(() => Game.JumpToVolcano());
+        Assert.Equal(3, Game.playerLevel);
+        CutsceneVolcano cutscene = Object.FindObjectOfType<CutsceneVolcano>();
+        Assert.Equal("The volcano is waking up!", cutscene.bubbleText.text);
+        Play.Frames(1.1f);
+        Assert.True(Camera.main.GetComponent<CameraMovement>().isShaking);
+        Play.Until(() => Game.GameSpeed == 0, 10, "the eruption", 0.05f);
+        Play.Click();
+        Assert.Equal("I need a ship to get off this island.", cutscene.bubbleText.text);
+        Play.Click();
+        Assert.True(Game.volcanoTimerIsOn && Game.volcano.activeSelf);
+        Play.Frames(1.6f);
+        Assert.False(cutscene.gameObject.activeSelf);
+        Assert.Equal(1, Game.GameSpeed);
+        Assert.Equal("10 Days", Game.volcanoText.text);
+
+        ConstructionScript dock = Game.shipConstruction;
+        ShipScript ship = ShipScript.Instance;
+        Sprite[] stages = Private<Sprite[]>(ship, "shipSprites");
+        SpriteRenderer shipImage = Private<SpriteRenderer>(ship, "shipImage");
+        Host.Scroll = -10;
+        BuildDock(dock, new Resources(10, 0, 0, 0));
+        Assert.Same(stages[0], shipImage.sprite);
+        Assert.Equal(new Resources(0, 0, 60, 0), dock.Price);
+        BuildDock(dock, new Resources(0, 0, 40, 0));
+        Assert.Equal(new Resources(0, 0, 20, 0), dock.Price);
+        BuildDock(dock, new Resources(0, 0, 40, 0));
+        Assert.Same(stages[1], shipImage.sprite);
+        Assert.True(InterfaceManager.Instance.shipCheckBoxes[1].activeSelf);
+        Game.MyHut.Deposite(new Resources(0, 0, 0, 30));
+        BuildDock(dock, new Resources(15, 0, 30, 0));
+        Assert.Same(stages[2], shipImage.sprite);
+        Assert.Equal(0, Game.GameSpeed);
+        Play.Frames(4.1f);
+        Assert.Equal("cutscene-win-game", SceneManager.GetActiveScene().name);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void S4_WhenTheVolcanoTimerRunsOutTheGameIsLost()
+    {
+        BossWave(() => Game.JumpToVolcano());
+        Play.Frames(1);
+        CutSceneManager.Instance.SkipCutScene();
+        Play.Frames(2);
+        Assert.True(Game.volcanoTimerIsOn);
+        Play.Press(KeyManager.Instance.HighSpeedUp);
+        for (float time = 0; SceneManager.GetActiveScene().name == "Game"; time += 0.1f)
+        {
+            Assert.True(time < 1000, "The volcano did not erupt");
+            if (Game.activeWave)
+            {
+                Play.EndWave();
+            }
+            Host.Step(0.1f);
+        }
+        Assert.Equal("cutscene-volcano-death", SceneManager.GetActiveScene().name);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void S6_TheCheats()
+    {
+        Play.Game();
+        InterfaceManager.Instance.ShowCheatField();
+        Game.JumpToAlly();
+        Assert.Equal(3, Game.waveNumber);
+        Assert.Equal(1, Private<int>(Game, "bossCounter"));
+        Game.JumpToVolcano();
+        Assert.Equal(7, Game.waveNumber);
+        Assert.Equal(2, Private<int>(Game, "bossCounter"));
+        Assert.Equal(5, Private<float>(Game, "enemiesTime"));
+        InterfaceManager.Instance.HideCheatField();
+
+        PlayerScript player = Play.Player;
+        EventManager.Instance.SuperStevie();
+        Assert.Equal(100, Private<int>(player, "maxCarryWeight"));
+        Assert.Equal(10, Private<float>(player, "speed"));
+        Play.Frames(30.1f, 0.1f);
+        Assert.Equal(20, Private<int>(player, "maxCarryWeight"));
+        Assert.Equal(3, Private<float>(player, "speed"));
+        Assert.Equal(0.8f, Private<float>(player, "gatherRate"));
+
+        Game.Upgrade();
+        Assert.True(Game.MyHut.GetComponent<Animator>().IsTriggerSet("Upgrade"));
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void S6_TheLevel3DemoBuildsTheBaseAndWakesTheVolcano()
+    {
+        Play.Boot();
+        PlayerPrefs.SetInt("tutorial", 0);
+        PlayerPrefs.SetInt("Level3", 1);
+        SceneManager.LoadScene("Game");
+        Play.Frames(0.1f);
+        Assert.Equal(4, AllyManager.Instance.allies.Count);
+        Assert.Equal(2, Game.GetStorage().Count);
+        Assert.Equal(9, Game.GetWeapons().Count);
+        Assert.Single(Game.GetPlanks());
+        Assert.All(AllyManager.Instance.allies, ally => Assert.NotNull(ally.myTurret));
+        Assert.True(Game.volcanoTimerIsOn);
+        Assert.Equal(12, Game.waveNumber);
+        Assert.NotNull(Game.shipConstruction);
+        Assert.Equal(0, PlayerPrefs.GetInt("Level3"));
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void TheVolcanoTimerShowsDaysThenSeconds()
+    {
+        Play.Game();
+        Game.StartVolcano();
+        Assert.Equal("10", Game.volcanoText.text);
+        System.Reflection.FieldInfo time = typeof(GameManager).GetField("volcanoTime", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        time.SetValue(Game, 1000.01f);
+        Game.CountDownVolcano();
+        Assert.Equal("6 Days", Game.volcanoText.text);
+        time.SetValue(Game, 100.5f);
+        Game.CountDownVolcano();
+        Assert.Equal("1 Days", Game.volcanoText.text);
+        time.SetValue(Game, 99.9f);
+        Game.CountDownVolcano();
+        Assert.Equal("99 sec", Game.volcanoText.text);
+        Assert.False(Game.gameOver);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void TheDockTakesItsThreeStagesInTurn()
+    {
+        Play.Game();
+        Game.StartVolcano();
+        ConstructionScript dock = Game.shipConstruction;
+        Assert.Equal(new Resources(30, 10, 0, 0), dock.Price);
+        Assert.Equal(new Resources(10, 10, 0, 0), dock.DropOff(new Resources(20, 0, 0, 0)));
+        Assert.Equal(new Resources(10, 10, 0, 0), dock.firstCost);
+        Assert.Equal(new Resources(0, 0, 0, 0), dock.DropOff(new Resources(10, 10, 0, 0)));
+        Assert.Equal(1, dock.dockCounter);
+        Assert.Equal(new Resources(0, 0, 60, 0), dock.Price);
+        Assert.Equal(new Resources(0, 0, 0, 0), dock.DropOff(new Resources(0, 0, 60, 0)));
+        Assert.Equal(new Resources(15, 0, 30, 30), dock.Price);
+        Assert.Equal(new Resources(0, 0, 0, 30), dock.DropOff(new Resources(15, 0, 30, 0)));
+        Assert.Equal(new Resources(0, 0, 0, 30), dock.thirdCost);
+        Assert.Equal(2, dock.dockCounter);
+        Assert.Equal("30", InterfaceManager.Instance.shipCostLevel3[3].text);
+        Assert.Equal(1, Game.GameSpeed);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void AnAllyLooksForTheNearestTreeOrRockRoundItself()
+    {
+        Play.Game();
+        Game.SpawnAlly();
+        AllyScript ally = AllyManager.Instance.allies[0];
+        System.Func<Point, int> distance = p => System.Math.Max(System.Math.Abs(p.X - ally.GridPosition.X), System.Math.Abs(p.Y - ally.GridPosition.Y));
+        ally.FindClosest(State.Chopping);
+        int nearest = LevelManager.Instance.Tiles.Values.Where(t => t.myTree != null).Min(t => distance(t.GridPosition));
+        Assert.Equal(nearest, distance(Queue(ally)[0].Tree.GridPosition));
+        ally.ClearQueue();
+        ally.FindClosest(State.Minning);
+        nearest = LevelManager.Instance.Tiles.Values.Where(t => t.myRock != null).Min(t => distance(t.GridPosition));
+        Assert.Equal(nearest, distance(Queue(ally)[0].Rock.GridPosition));
+        Play.NoErrors();
+    }
 }

@@ -124,4 +124,26 @@ public class UpgradeTests
         Assert.Equal(700, turret.totalHealth);
         Play.NoErrors();
     }
+
+    [Fact]
+    public void AResearchIsLockedWithoutItsPredecessorOrAboveTheGameLevel()
+    {
+        Play.Game();
+        InterfaceManager.Instance.OpenResearchTree();
+        Play.Frames(Play.Frame);
+        Assert.True(Play.Private<Text>(Research(UpgradeTokens.HutLevel2), "myText").enabled);
+        Assert.False(Play.Private<Text>(Research(UpgradeTokens.HutLevel3), "myText").enabled);
+        Assert.True(Research(UpgradeTokens.HutLevel3).GetComponent<Animator>().IsTriggerSet("Locked"));
+        Assert.False(Play.Private<Text>(Research(UpgradeTokens.SapTower), "myText").enabled);
+
+        GameManager.Instance.SetResearchComplete(UpgradeTokens.HutLevel2);
+        InterfaceManager.Instance.CloseResearchtree();
+        InterfaceManager.Instance.OpenResearchTree();
+        Play.Frames(Play.Frame);
+        Assert.True(Play.Private<Text>(Research(UpgradeTokens.HutLevel3), "myText").enabled);
+        Assert.False(Play.Private<Button>(Research(UpgradeTokens.HutLevel2), "myButton").interactable);
+        Assert.True(Research(UpgradeTokens.HutLevel2).GetComponent<Animator>().IsTriggerSet("Researched"));
+        Assert.False(Play.Private<Text>(Research(UpgradeTokens.SapTower), "myText").enabled);
+        Play.NoErrors();
+    }
 }

@@ -865,16 +865,33 @@ namespace UnityEngine
             }
         }
 
+        // The engine's components keep all but their runtime state (marked NonSerialized); a script keeps what
+        // Unity's serializer keeps, its public or [SerializeField] fields of serializable types, the rest starts anew.
         static FieldInfo[] Fields(Type t)
         {
             if (!fieldCache.TryGetValue(t, out FieldInfo[] fields))
             {
-                // The engine's own runtime state (marked NonSerialized) is not copied.
+                bool engine = t.Assembly == typeof(Object).Assembly;
                 fields = Array.FindAll(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
-                    f => !(t.Assembly == typeof(Object).Assembly && f.IsDefined(typeof(NonSerializedAttribute), false)));
+                    f => !f.IsDefined(typeof(NonSerializedAttribute), false)
+                        && (engine || ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly && Serializable(f.FieldType))));
                 fieldCache[t] = fields;
             }
             return fields;
+        }
+
+        static bool Serializable(Type type)
+        {
+            if (type.IsArray)
+            {
+                return type.GetArrayRank() == 1 && Serializable(type.GetElementType());
+            }
+            if (type.IsGenericType)
+            {
+                return type.GetGenericTypeDefinition() == typeof(List<>) && Serializable(type.GetGenericArguments()[0]);
+            }
+            return typeof(Object).IsAssignableFrom(type) || (type.Assembly == typeof(Object).Assembly && type.IsValueType)
+                || (type.IsSerializable && !typeof(Delegate).IsAssignableFrom(type));
         }
 
         static object CopyValue(object value, Dictionary<Object, Object> map)
