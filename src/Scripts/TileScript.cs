@@ -105,7 +105,7 @@ public class TileScript : MonoBehaviour
     }
 
     //Every tile of the building's area has to be on the map and free
-    public bool CanPlace(BuildingButtonSelector building)
+    private bool CanPlace(BuildingButtonSelector building)
     {
         for (int x = GridPosition.X + building.xUp; x <= GridPosition.X + building.xLow; x++)
         {

@@ -19,7 +19,7 @@ namespace UnityEngine
 
         public static List<Exception> Exceptions { get { return exceptions; } }
         public static bool QuitRequested { get { return quitRequested; } }
-        public static int Frame { get; private set; }
+        internal static int Frame { get; private set; }
 
         // Raised when a Text's text changes (the player prints them).
         public static event Action<UI.Text> TextChanged;
@@ -81,8 +81,6 @@ namespace UnityEngine
             Time.deltaTime = 0f;
             PlayerPrefs.values.Clear();
             Random.InitState(0);
-            Screen.width = 1920;
-            Screen.height = 1080;
             Cursor.visible = true;
             Event.current = null;
             exceptions.Clear();
@@ -184,13 +182,6 @@ namespace UnityEngine
         public static void ClickMouse(int button)
         {
             PressKey(KeyCode.Mouse0 + button);
-        }
-
-        // Stand-in only: the screen size that Screen, Camera and the default mouse position use.
-        public static void SetScreenSize(int width, int height)
-        {
-            Screen.width = width;
-            Screen.height = height;
         }
 
         internal static void RaiseTextChanged(UI.Text text)

@@ -177,11 +177,6 @@ namespace UnityEngine
             integers[name] = value;
         }
 
-        public int GetInteger(string name)
-        {
-            return integers.TryGetValue(name, out int value) ? value : 0;
-        }
-
         // Stand-in only, not Unity's: lets a test see that a trigger was set (and not reset since).
         public bool IsTriggerSet(string name)
         {

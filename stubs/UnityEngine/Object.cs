@@ -280,12 +280,6 @@ namespace UnityEngine
         internal Quaternion localRot = Quaternion.identity;
         internal Vector3 localScl = Vector3.one;
 
-        public Vector3 localPosition
-        {
-            get { return localPos; }
-            set { localPos = value; }
-        }
-
         public Vector3 localScale
         {
             get { return localScl; }
@@ -312,7 +306,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return parentT; }
-            set { SetParent(value, true); }
         }
 
         public int childCount { get { return children.Count; } }
@@ -322,13 +315,8 @@ namespace UnityEngine
             return children[index];
         }
 
+        // Appends to the new parent's children and keeps the world placement.
         public void SetParent(Transform parent)
-        {
-            SetParent(parent, true);
-        }
-
-        // Appends to the new parent's children; keeps the world placement unless told not to.
-        public void SetParent(Transform parent, bool worldPositionStays)
         {
             Vector3 worldPosition = position;
             Quaternion worldRotation = rotation;
@@ -342,12 +330,9 @@ namespace UnityEngine
             {
                 parent.children.Add(this);
             }
-            if (worldPositionStays)
-            {
-                position = worldPosition;
-                rotation = worldRotation;
-                localScl = parent == null ? worldScale : Scale(worldScale, Reciprocal(parent.lossyScale));
-            }
+            position = worldPosition;
+            rotation = worldRotation;
+            localScl = parent == null ? worldScale : Scale(worldScale, Reciprocal(parent.lossyScale));
             Lifecycle.Refresh(gameObject);
         }
 
@@ -384,13 +369,13 @@ namespace UnityEngine
     internal static class Lifecycle
     {
         internal const int Awake = 0, OnEnable = 1, Start = 2, FixedUpdate = 3, Update = 4, LateUpdate = 5, OnGUI = 6,
-            OnDisable = 7, OnDestroy = 8, OnMouseEnter = 9, OnMouseOver = 10, OnMouseExit = 11, OnMouseDown = 12,
-            OnTriggerEnter2D = 13, OnTriggerExit2D = 14;
+            OnDisable = 7, OnDestroy = 8, OnMouseOver = 9, OnMouseExit = 10, OnMouseDown = 11,
+            OnTriggerEnter2D = 12, OnTriggerExit2D = 13;
 
         static readonly string[] callbackNames =
         {
             "Awake", "OnEnable", "Start", "FixedUpdate", "Update", "LateUpdate", "OnGUI", "OnDisable", "OnDestroy",
-            "OnMouseEnter", "OnMouseOver", "OnMouseExit", "OnMouseDown", "OnTriggerEnter2D", "OnTriggerExit2D"
+            "OnMouseOver", "OnMouseExit", "OnMouseDown", "OnTriggerEnter2D", "OnTriggerExit2D"
         };
 
         internal sealed class Invocation

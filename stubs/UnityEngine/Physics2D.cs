@@ -234,8 +234,8 @@ namespace UnityEngine
             }
         }
 
-        // Each frame: the collider under the mouse gets OnMouseEnter when it comes under, OnMouseOver, and
-        // OnMouseDown when button 0 goes down; the one that stops being under gets OnMouseExit.
+        // Each frame: the collider under the mouse gets OnMouseOver, and OnMouseDown when button 0 goes down;
+        // the one that stops being under gets OnMouseExit.
         // It looks at the colliders where this frame's Simulate found them.
         internal static void MouseEvents()
         {
@@ -244,7 +244,6 @@ namespace UnityEngine
             if (!ReferenceEquals(hit, hovered))
             {
                 Send(hovered, Lifecycle.OnMouseExit, null);
-                Send(hit, Lifecycle.OnMouseEnter, null);
                 hovered = hit;
             }
             Send(hit, Lifecycle.OnMouseOver, null);

@@ -75,11 +75,6 @@ namespace UnityEngine
             return down.Contains(key);
         }
 
-        public static bool GetKey(string name)
-        {
-            return GetKey(KeyFromName(name));
-        }
-
         public static bool GetKeyDown(string name)
         {
             return GetKeyDown(KeyFromName(name));
@@ -155,13 +150,12 @@ namespace UnityEngine
         internal static double now;
 
         public static float deltaTime { get; internal set; }
-        public static float time { get { return (float)now; } }
     }
 
     public static class Screen
     {
-        public static int width { get; internal set; } = 1920;
-        public static int height { get; internal set; } = 1080;
+        public static int width { get; } = 1920;
+        public static int height { get; } = 1080;
     }
 
     public enum CursorMode
@@ -285,25 +279,9 @@ namespace UnityEngine
     {
     }
 
-    public enum RuntimeInitializeLoadType
-    {
-        AfterSceneLoad = 0,
-        BeforeSceneLoad = 1
-    }
-
     // Host.Boot runs the static methods carrying it, once.
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute
     {
-        public RuntimeInitializeOnLoadMethodAttribute()
-        {
-        }
-
-        public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType)
-        {
-            this.loadType = loadType;
-        }
-
-        public RuntimeInitializeLoadType loadType { get; }
     }
 }
