@@ -11,6 +11,7 @@ public class ControlTests
     {
         Play.Game();
         InterfaceManager ui = InterfaceManager.Instance;
+        Assert.Equal(0.4f, ui.GetComponent<AudioSource>().volume);
         Play.Press(KeyCode.Escape);
         Assert.True(ui.pauseMenu.activeSelf);
         Assert.Equal(0, GameManager.Instance.GameSpeed);

@@ -30,7 +30,7 @@ public class LevelTests
         Assert.Equal(new Point(18, 26), GameManager.Instance.MyHut.GridPosition);
         Assert.Equal(new Resources(20, 10, 0, 10), GameManager.Instance.CurrentResources);
         Assert.Equal(new Resources(50, 50, 50, 50), GameManager.Instance.MaxResources);
-        Assert.StartsWith("20/", InterfaceManager.Instance.woodText.text);
+        Assert.Equal("20/50", InterfaceManager.Instance.woodText.text);
         Assert.StartsWith("10/", InterfaceManager.Instance.coconutText.text);
         Assert.True(Play.Private<bool>(GameManager.Instance, "countDownEnemies"));
         Play.NoErrors();

@@ -16,6 +16,10 @@ public class MenuTests
         Assert.Equal(1, PlayerPrefs.GetInt("Grid"));
         Assert.Equal(1, PlayerPrefs.GetInt("Interaction"));
         Assert.Equal(1, PlayerPrefs.GetInt("tutorial"));
+        MainMenu first = Object.FindObjectOfType<MainMenu>();
+        Assert.Equal(0.4f, first.musicVolumeSlider.value);
+        Assert.Equal(0.5f, first.soundEffectSlider.value);
+        Assert.True(first.yesGrid.isOn);
         string[] keys = { "Pause", "NormalSpeed", "SpeedUp", "HighSpeed", "MoveUp", "MoveDown", "MoveLeft", "MoveRight", "Building", "Weapon", "Ally", "Research" };
         string[] defaults = { "BackQuote", "Alpha1", "Alpha2", "Alpha3", "W", "S", "A", "D", "B", "V", "N", "C" };
         for (int i = 0; i < keys.Length; i++)

@@ -133,6 +133,7 @@ public class TutorialTests
         Play.Frames(Play.Frame);
         Check();
         Assert.False(Tutorial.tutorialBox.activeSelf);
+        Assert.False(Tutorial.GetComponent<Tutorial6>().enabled);
         Assert.Equal(1, GameManager.Instance.GameSpeed);
         Play.NoErrors();
     }

@@ -26,6 +26,7 @@ public class UpgradeTests
         Play.Press(KeyManager.Instance.Building);
         InterfaceManager.Instance.OpenResearchTree();
         Play.Frames(Play.Frame);
+        Assert.False(Play.Private<Button>(Research(UpgradeTokens.HutLevel3), "myButton").interactable);
         GameManager.Instance.SelectResearch(Research(UpgradeTokens.SapTower));
         Assert.Equal("You are not far enough to unlock that", Play.Warning);
 

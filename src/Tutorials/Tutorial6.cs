@@ -73,7 +73,7 @@ public class Tutorial6 : TutorialObject
     {
         allyGuide.SetActive(false);
         allyMenuGuide.SetActive(false);
-        base.TutComplete();
+        Singleton<TutorialManager>.Instance.Tut6Complete();
     }
 
     public bool CheckAllyEvent()

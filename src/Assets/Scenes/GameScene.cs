@@ -452,6 +452,7 @@ public static partial class Scenes
             research.speed = 20;
             research.researchSprite = Blank(1);
             Set(research, "myButton", node.AddComponent<Button>());
+            node.GetComponent<Button>().interactable = false;
             Set(research, "myText", Txt("Available", node.transform, "Available"));
         }
     }

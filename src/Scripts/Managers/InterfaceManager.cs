@@ -211,7 +211,7 @@ public class InterfaceManager : Singleton<InterfaceManager>
         HideAllGameObjects();
         Cursor.SetCursor(UnityEngine.Resources.Load<Texture2D>("Sprites/cursor"), Vector2.zero, CursorMode.ForceSoftware);
         Cursor.visible = true;
-        GetComponent<AudioSource>().volume = PlayerPrefs.GetFloat("SoundEffectsVolume");
+        GetComponent<AudioSource>().volume = PlayerPrefs.GetFloat("MusicVolume");
     }
 
 

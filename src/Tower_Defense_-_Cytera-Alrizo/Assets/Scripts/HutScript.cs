@@ -72,8 +72,8 @@ public class HutScript : Building
         storage = new Resources(50, 50, 50, 50);
         currentStorage = new Resources(20, 10, 0, 10);
         SetTiles();
-        GameManager.Instance.AddResources(currentStorage);
         GameManager.Instance.SetHut(this, storage);
+        GameManager.Instance.AddResources(currentStorage);
 
         transform.SetParent(LevelManager.Instance.Tiles[GridPosition].GetComponent<TileScript>().transform);
         GetComponent<SpriteRenderer>().sortingOrder = GridPosition.Y;
