@@ -164,13 +164,18 @@ public class BuildingTests
         Play.EndWave();
         GameManager.Instance.SetResearchComplete(UpgradeTokens.WatchTower);
         GameManager.Instance.MyHut.Deposite(new Resources(0, 0, 5, 0));
-        Play.Build("Watch Tower", 14, 30);
+        WatchTowerScript tower = Play.Build("Watch Tower", 14, 30).GetComponent<WatchTowerScript>();
         Assert.True(InterfaceManager.Instance.watchtowerMask.activeSelf);
         Play.Until(() => InterfaceManager.Instance.watchTowerText.text != string.Empty, 400, "the countdown", 0.05f);
         Assert.Equal("19", InterfaceManager.Instance.watchTowerText.text);
         Assert.False(GameManager.Instance.activeWave);
         Play.Until(() => GameManager.Instance.activeWave, 21, "the second wave", 0.05f);
         Assert.Equal("0", InterfaceManager.Instance.watchTowerText.text);
+        tower.TakeDamage(tower.myHealth);
+        tower.SendMessage("AnimationDestory");
+        Play.Frames(Play.Frame);
+        InterfaceManager.Instance.soundEffectSlider.value = 0.3f;
+        InterfaceManager.Instance.UpdateSoundEffects();
         Play.NoErrors();
     }
 
@@ -206,6 +211,8 @@ public class BuildingTests
         Assert.Equal(new Resources(15, 0, 0, 0), hut.GetResources(new Resources(30, 10, 0, 0), 20));
         Assert.Equal(new Resources(0, 0, 0, 8), hut.GetResources(new Resources(0, 0, 0, 10), 8));
         Assert.Equal(new Resources(0, 0, 0, 2), GameManager.Instance.CurrentResources);
+        hut.Deposite(new Resources(6, 10, 0, 0));
+        Assert.Equal(new Resources(6, 4, 0, 0), hut.GetResources(new Resources(6, 10, 0, 0), 10));
         Play.NoErrors();
     }
 

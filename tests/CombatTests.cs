@@ -116,6 +116,8 @@ public class CombatTests
             RangeScript range = tower.transform.GetChild(0).GetComponent<RangeScript>();
             Play.Until(() => range.target != null, 60, "an enemy in the range of the " + tower.name, 0.05f);
             EnemyScript target = range.target;
+            range.OnTriggerExit2D(Play.Enemies.First(e => e != target).GetComponent<Collider2D>());
+            Assert.Same(target, range.target);
             int health = Private<int>(target, "health");
             float speed = Private<float>(target, "speed");
             tower.SendMessage("AttackTarget");
@@ -124,9 +126,16 @@ public class CombatTests
             if (tower is SapTowerScript)
             {
                 Assert.Equal(speed / 3, Private<float>(target, "speed"));
+                tower.SendMessage("AttackTarget");
+                Play.Until(() => Private<int>(target, "health") < health - tower.damage, 5, "the second sap shot");
+                Assert.Equal(speed / 3, Private<float>(target, "speed"));
             }
         }
-        Play.Until(() => Play.Enemies.Any(e => Private<int>(e, "spikeHits") == 3), 60, "an enemy to cross the spikes", 0.05f);
+        Play.Until(() => Play.Enemies.Any(e => Private<bool>(e, "isSpiked")), 60, "an enemy to step on the spikes", 0.05f);
+        EnemyScript spiked = Play.Enemies.First(e => Private<bool>(e, "isSpiked"));
+        int before = Private<int>(spiked, "health") + Private<int>(spiked, "spikeHits") * spikeTrap.damage;
+        Play.Until(() => !Private<bool>(spiked, "isSpiked"), 5, "the spikes to end", 0.05f);
+        Assert.Equal(before - 3 * spikeTrap.damage, Private<int>(spiked, "health"));
         Play.NoErrors();
     }
 
@@ -146,6 +155,8 @@ public class CombatTests
         enemy.SendMessage("DestroyEnemy");
         Play.Frames(Play.Frame);
         Assert.DoesNotContain(enemy, Play.Enemies);
+        InterfaceManager.Instance.soundEffectSlider.value = 0.3f;
+        InterfaceManager.Instance.UpdateSoundEffects();
         Assert.True(GameManager.Instance.activeWave);
 
         Play.EndWave();
@@ -168,6 +179,8 @@ public class CombatTests
         Assert.NotSame(first, GameManager.Instance);
         Assert.Equal("Game", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Assert.Equal(new Point(18, 26), GameManager.Instance.MyHut.GridPosition);
+        InterfaceManager.Instance.soundEffectSlider.value = 0.3f;
+        InterfaceManager.Instance.UpdateSoundEffects();
 
         GameManager.Instance.MyHut.TakeDamage(1000);
         Play.Frames(0.1f);
@@ -185,6 +198,44 @@ public class CombatTests
         LevelManager.Instance.SetTileBuildStatus(new Point(x, y) + up, new Point(x, y) + low, false);
         building.SetUp(new Point(x, y), up, low);
         return building;
+    }
+
+    //Puts a spike trap on the next tile of the enemy's path and waits for the enemy to step on it
+    private static SpikeTrapScript Spikes(EnemyScript enemy)
+    {
+        Point next = Private<Stack<Node>>(enemy, "path").Peek().GridPosition;
+        SpikeTrapScript trap = Place<SpikeTrapScript>("Spike Trap", next.X, next.Y, new Point(0, 0), new Point(0, 0));
+        Play.Until(() => Private<bool>(enemy, "isSpiked"), 10, "the enemy on the trap");
+        return trap;
+    }
+
+    [Fact]
+    public void EachTrapHitsThreeTimesAndADeadEnemyStaysDown()
+    {
+        Play.Game();
+        PlankScript plankMaker = Place<PlankScript>("Plank Maker", 12, 20, new Point(-1, -1), new Point(3, 1));
+        Play.FirstWave();
+        Play.Until(() => Play.Enemies.Any(e => Private<BuildingsSuperClass>(e, "targetBuilding") == plankMaker), 5, "an enemy for the plank maker");
+        EnemyScript enemy = Play.Enemies.First(e => Private<BuildingsSuperClass>(e, "targetBuilding") == plankMaker);
+        for (int i = 0; i < 2; i++)
+        {
+            int health = Private<int>(enemy, "health");
+            Spikes(enemy);
+            Play.Until(() => !Private<bool>(enemy, "isSpiked"), 10, "the trap to end");
+            Assert.Equal(health - 30, Private<int>(enemy, "health"));
+        }
+
+        //Killed on a trap: the trap lets go, and the dead enemy stays put when its target falls
+        enemy.TakeDamage(Private<int>(enemy, "health") - 10);
+        SpikeTrapScript trap = Spikes(enemy);
+        Play.Until(() => Private<int>(enemy, "health") <= 0, 10, "the deadly hit");
+        plankMaker.TakeDamage(plankMaker.myHealth);
+        Vector3 position = enemy.transform.position;
+        Play.Frames(2);
+        Assert.Equal(0, Private<int>(enemy, "health"));
+        Assert.Equal(0, Private<int>(trap, "numberOfEnemiesOver"));
+        Assert.Equal(position, enemy.transform.position);
+        Play.NoErrors();
     }
 
     [Fact]

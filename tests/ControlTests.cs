@@ -146,6 +146,10 @@ public class ControlTests
         Assert.NotEqual(stop, view.position);
         Play.Frames(9);
         Assert.False(camera.isShaking);
+        camera.ShakeCamera();
+        Play.Frames(1);
+        Assert.True(camera.isShaking);
+        Play.Frames(7);
 
         Transform miniMap = MiniMapScript.Instance.transform;
         Play.Interact(Play.Tile(22, 30).gameObject);

@@ -198,12 +198,14 @@ public class StoryTests
         Assert.Equal("I need a ship to get off this island.", cutscene.bubbleText.text);
         Play.Click();
         Assert.True(Game.volcanoTimerIsOn && Game.volcano.activeSelf);
+        ConstructionScript dock = Game.shipConstruction;
+        Play.Click();
         Play.Frames(1.6f);
         Assert.False(cutscene.gameObject.activeSelf);
         Assert.Equal(1, Game.GameSpeed);
         Assert.Equal("10 Days", Game.volcanoText.text);
 
-        ConstructionScript dock = Game.shipConstruction;
+        Assert.Same(dock, Game.shipConstruction);
         ShipScript ship = ShipScript.Instance;
         Sprite[] stages = Private<Sprite[]>(ship, "shipSprites");
         SpriteRenderer shipImage = Private<SpriteRenderer>(ship, "shipImage");
@@ -292,6 +294,8 @@ public class StoryTests
         Assert.Equal(12, Game.waveNumber);
         Assert.NotNull(Game.shipConstruction);
         Assert.Equal(0, PlayerPrefs.GetInt("Level3"));
+        Assert.Contains(AllyManager.Instance.allies, ally => ally.myTurret.GridPosition == new Point(22, 30));
+        Assert.NotNull(Play.Tile(15, 23).hasSpkie);
         Play.NoErrors();
     }
 

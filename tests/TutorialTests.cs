@@ -45,7 +45,9 @@ public class TutorialTests
 
         Play.Click();
         Lesson("Right click the marked tile to walk there");
-        Play.Interact(Play.Tile(19, 27).gameObject);
+        Play.Aim(Play.Tile(19, 27).gameObject);
+        Host.PressKey(KeyManager.Instance.Interact);
+        Host.Step(0.005f); //a short frame, with no physics step
         Play.Until(() => Tutorial.bubbleText.text == "This looks like a good spot for a hut.", 3, "Stevie to stop");
         Play.Click();
         Lesson("Walk to the marked tile");

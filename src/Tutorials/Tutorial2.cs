@@ -19,7 +19,7 @@ public class Tutorial2 : TutorialObject
     private bool waitForWalk;
     private bool endTurorial;
 
-    private void FixedUpdate()
+    private void Update()
     {
         if (trigger)
         {

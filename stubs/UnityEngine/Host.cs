@@ -16,6 +16,8 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
         static Vector3? mousePosition;
+        const float FixedStep = 0.02f;
+        static double fixedTime;
 
         public static List<Exception> Exceptions { get { return exceptions; } }
         public static bool QuitRequested { get { return quitRequested; } }
@@ -79,6 +81,7 @@ namespace UnityEngine
             Scroll = 0f;
             Time.now = 0.0;
             Time.deltaTime = 0f;
+            fixedTime = 0.0;
             PlayerPrefs.values.Clear();
             Random.InitState(0);
             Cursor.visible = true;
@@ -108,7 +111,13 @@ namespace UnityEngine
                 Input.scroll = Scroll;
 
                 Lifecycle.RunStarts();
-                Lifecycle.RunPhase(Lifecycle.FixedUpdate);
+                // FixedUpdate at the fixed rate of 50 a second, as in Unity: none, one or more in a frame
+                for (fixedTime += deltaTime; fixedTime >= FixedStep - 1e-6; fixedTime -= FixedStep)
+                {
+                    Time.deltaTime = FixedStep;
+                    Lifecycle.RunPhase(Lifecycle.FixedUpdate);
+                }
+                Time.deltaTime = deltaTime;
                 Physics2D.Simulate();
                 Physics2D.MouseEvents();
                 Lifecycle.RunPhase(Lifecycle.Update);

@@ -152,6 +152,13 @@ namespace UnityEngine
 
     public class RuntimeAnimatorController : Object
     {
+        protected RuntimeAnimatorController()
+        {
+        }
+    }
+
+    public class AnimatorOverrideController : RuntimeAnimatorController
+    {
     }
 
     // Has no clips: it keeps the parameters it is given. A trigger stays set until ResetTrigger.

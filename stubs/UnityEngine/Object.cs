@@ -179,6 +179,14 @@ namespace UnityEngine
         }
     }
 
+    // Thrown, as in Unity, when a script reaches through a destroyed component.
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message)
+        {
+        }
+    }
+
     public class Component : Object
     {
         internal GameObject owner;
@@ -200,6 +208,10 @@ namespace UnityEngine
 
         public T GetComponent<T>()
         {
+            if (destroyed)
+            {
+                throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
+            }
             return owner.GetComponent<T>();
         }
 

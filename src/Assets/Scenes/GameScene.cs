@@ -552,7 +552,7 @@ public static partial class Scenes
         {
             if (field.FieldType == typeof(RuntimeAnimatorController))
             {
-                field.SetValue(target, new RuntimeAnimatorController());
+                field.SetValue(target, new AnimatorOverrideController());
             }
         }
     }

@@ -35,7 +35,7 @@ public class WatchTowerScript : Building
         GameManager.Instance.numberOfWatchTowers++;
         watchTowerMask.SetActive(true);
         watchTowerTime.text = string.Empty;
-        InterfaceManager.UpdateMedia += ChangeVolume;
+        InterfaceManager.UpdateMedia += Volume;
     }
 
     public override void SetTiles()

@@ -90,7 +90,7 @@ public abstract class Building : BuildingsSuperClass
             limit -= tempResource.Wood;
         }
 
-        if(tempResource.Total() < limit && requiredResource.Stone > 0 && currentStorage.Stone > 0)
+        if(limit > 0 && requiredResource.Stone > 0 && currentStorage.Stone > 0)
         {
 
             tempResource.Stone = CarryResources(currentStorage.Stone, requiredResource.Stone, limit);
@@ -100,7 +100,7 @@ public abstract class Building : BuildingsSuperClass
             limit -= tempResource.Stone;
         }
 
-        if (tempResource.Total() < limit && requiredResource.Planks > 0 && currentStorage.Planks > 0)
+        if (limit > 0 && requiredResource.Planks > 0 && currentStorage.Planks > 0)
         {
 
             tempResource.Planks = CarryResources(currentStorage.Planks, requiredResource.Planks, limit);
@@ -110,7 +110,7 @@ public abstract class Building : BuildingsSuperClass
             limit -= tempResource.Planks;
         }
 
-        if (tempResource.Total() < limit && requiredResource.Coconuts > 0 && currentStorage.Coconuts > 0)
+        if (limit > 0 && requiredResource.Coconuts > 0 && currentStorage.Coconuts > 0)
         {
             tempResource.Coconuts = CarryResources(currentStorage.Coconuts, requiredResource.Coconuts, limit);
 

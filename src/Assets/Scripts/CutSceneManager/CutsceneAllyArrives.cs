@@ -125,6 +125,7 @@ public class CutsceneAllyArrives : CutsceneInterface
 
     public void EndCutscene()
     {
+        playerSpeaking = false;
         cutsceneAlly.SetActive(false);
         Singleton<CutSceneManager>.Instance.EndCutScene();
         Singleton<ObjectiveManager>.Instance.OpenAllyMenu();

@@ -100,6 +100,7 @@ public class CutsceneVolcano : CutsceneInterface
         }
         else
         {
+            playerSpeaking = false;
             EndCutScene();
         }
     }

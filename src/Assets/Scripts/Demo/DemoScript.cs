@@ -72,7 +72,7 @@ public class DemoScript : Singleton<DemoScript>
         tempTurret = Instantiate(AllyTurret, Singleton<LevelManager>.Instance.Tiles[new Point(22, 30)].GetComponent<TileScript>().WorldPosition, Quaternion.identity)
         .GetComponent<AllyTurretScript>();
         Singleton<LevelManager>.Instance.SetTileBuildStatus(new Point(21, 29), new Point(23, 31), false);
-        tempTurret.SetUp(new Point(14, 27), new Point(-1, -1), new Point(1, 1));
+        tempTurret.SetUp(new Point(22, 30), new Point(-1, -1), new Point(1, 1));
         tempTurret.Upgrade();
 
         tempTurret = Instantiate(AllyTurret, Singleton<LevelManager>.Instance.Tiles[new Point(12, 30)].GetComponent<TileScript>().WorldPosition, Quaternion.identity)
@@ -87,9 +87,11 @@ public class DemoScript : Singleton<DemoScript>
         tempTurret.SetUp(new Point(20, 26), new Point(-1, -1), new Point(1, 1));
         tempTurret.Upgrade();
 
-        SpikeTrapScript tempTrap = Instantiate(SpikeTrap, Singleton<LevelManager>.Instance.Tiles[new Point(12, 30)].GetComponent<TileScript>().WorldPosition, Quaternion.identity)
+        SpikeTrapScript tempTrap = Instantiate(SpikeTrap, Singleton<LevelManager>.Instance.Tiles[new Point(15, 23)].GetComponent<TileScript>().WorldPosition, Quaternion.identity)
         .GetComponent<SpikeTrapScript>();
-        Singleton<LevelManager>.Instance.SetTileBuildStatus(new Point(11, 29), new Point(13, 31), false); ;
+        Singleton<LevelManager>.Instance.SetTileBuildStatus(new Point(15, 23), new Point(15, 23), false); ;
+        tempTrap.SetUp(new Point(15, 23), new Point(0, 0), new Point(0, 0));
+        tempTrap.Upgrade();
 
         SapTowerScript tempTower = Instantiate(SapTower, Singleton<LevelManager>.Instance.Tiles[new Point(15, 30)].GetComponent<TileScript>().WorldPosition, Quaternion.identity)
         .GetComponent<SapTowerScript>();

@@ -198,6 +198,7 @@ public class EnemyScript : MonoBehaviour
         }
 
         GameManager.UpdateMedia -= UpdateSpeed;
+        InterfaceManager.UpdateMedia -= ChangeVolume;
         if(Singleton<GameManager>.Instance != null)
         {
             Singleton<GameManager>.Instance.RemoveEnemy(this);
@@ -297,6 +298,10 @@ public class EnemyScript : MonoBehaviour
     public void SlowDown(float time)
     {
         sapTime = time;
+        if(isSlowedDown)
+        {
+            return;
+        }
         isSlowedDown = true;
 
         newSap = Instantiate(sap,transform.position,Quaternion.identity).GetComponent<SapScript>();
@@ -327,10 +332,11 @@ public class EnemyScript : MonoBehaviour
             spikeTimer  = 0;
             TakeDamage(mySpikeTrap.damage);
             spikeHits++;
-            if(spikeHits >= maxSpikeHits)
+            if(isSpiked && spikeHits >= maxSpikeHits)
             {
                 mySpikeTrap.EndAnimation();
                 isSpiked = false;
+                spikeHits = 0;
             }
         }
 
@@ -351,6 +357,12 @@ public class EnemyScript : MonoBehaviour
         transform.gameObject.tag = "Untagged";
         GetComponent<Collider2D>().enabled=false;
         GetComponent<AudioSource>().Play();
+        isAttacking = false;
+        if(isSpiked)
+        {
+            mySpikeTrap.EndAnimation();
+            isSpiked = false;
+        }
     }
     public void DestroyEnemy()
     {

@@ -145,6 +145,11 @@ public class CameraMovement : MonoBehaviour
     public void ShakeCamera()
     {
         isShaking = true;
+        shaker = 0;
+        left = 1f;
+        right = 2f;
+        up = 1.5f;
+        down = 3f;
     }
     void Shake()
     {

@@ -110,6 +110,15 @@ public class HutScript : Building
     }
 
     /// <summary>
+    /// Lets go of both volume subscriptions
+    /// </summary>
+    private new void OnDestroy()
+    {
+        base.OnDestroy();
+        InterfaceManager.UpdateMedia -= Volume;
+    }
+
+    /// <summary>
     /// Will check if the cannons should be shooting
     /// </summary>
     private void Update()

@@ -121,7 +121,10 @@ public class RangeScript : MonoBehaviour
         if (other.tag == "Enemy")
         {
 
-            target = null;
+            if (target == other.GetComponent<EnemyScript>())
+            {
+                target = null;
+            }
             if (Enemies.Contains(other.GetComponent<EnemyScript>()))
             {
                 Enemies.Remove(other.GetComponent<EnemyScript>());
