@@ -7,7 +7,7 @@ using Xunit;
 public class BuildingTests
 {
     [Fact]
-    public void B1_PickingABuildingChecksPriceResearchAndMaximum()
+    public void PickingABuildingChecksPriceResearchAndMaximum()
     {
         Play.Game();
         Play.Pick(Play.Button("Storage"));
@@ -28,7 +28,7 @@ public class BuildingTests
     }
 
     [Fact]
-    public void B2_PlacingNeedsAFreeArea()
+    public void PlacingNeedsAFreeArea()
     {
         Play.Game();
         ConstructionScript site = Play.Place("Storage", 13, 25);
@@ -58,7 +58,7 @@ public class BuildingTests
     }
 
     [Fact]
-    public void B3_ThePlayerBuildsStoragePlankMakerWatchTowerAndCatapult()
+    public void ThePlayerBuildsStoragePlankMakerWatchTowerAndCatapult()
     {
         Play.Game();
         GameManager.Instance.SetResearchComplete(UpgradeTokens.PlankMaker);
@@ -84,7 +84,7 @@ public class BuildingTests
     }
 
     [Fact]
-    public void B3_ThePlayerBuildsSapTowerSpikeTrapAndAllyTurret()
+    public void ThePlayerBuildsSapTowerSpikeTrapAndAllyTurret()
     {
         Play.Game();
         GameManager.Instance.SetResearchComplete(UpgradeTokens.SapTower);
@@ -104,7 +104,7 @@ public class BuildingTests
     }
 
     [Fact]
-    public void B4_AStorageHoldsResourcesUntilItIsDestroyed()
+    public void AStorageHoldsResourcesUntilItIsDestroyed()
     {
         Play.Game();
         StorageScript storage = Play.Build("Storage", 13, 25).GetComponent<StorageScript>();
@@ -126,7 +126,7 @@ public class BuildingTests
     }
 
     [Fact]
-    public void B5_ThePlankMakerTurnsWoodAndStoneIntoPlanks()
+    public void ThePlankMakerTurnsWoodAndStoneIntoPlanks()
     {
         Play.Game();
         Play.FirstWave();
@@ -157,7 +157,7 @@ public class BuildingTests
     }
 
     [Fact]
-    public void B8_TheWatchTowerCountsDownTheLastSecondsBeforeAWave()
+    public void TheWatchTowerCountsDownTheLastSecondsBeforeAWave()
     {
         Play.Game();
         Play.FirstWave();

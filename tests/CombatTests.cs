@@ -12,7 +12,7 @@ public class CombatTests
     }
 
     [Fact]
-    public void W1_AfterTheCountdownTheNextWaveComesFromItsSpawnPoints()
+    public void AfterTheCountdownTheNextWaveComesFromItsSpawnPoints()
     {
         Play.Game();
         PlayerScript player = Play.Player;
@@ -40,7 +40,7 @@ public class CombatTests
     }
 
     [Fact]
-    public void W2_EnemiesWalkToTheirTargetAttackItAndLookForTheNext()
+    public void EnemiesWalkToTheirTargetAttackItAndLookForTheNext()
     {
         Play.Game();
         Play.FirstWave();
@@ -69,7 +69,7 @@ public class CombatTests
     }
 
     [Fact]
-    public void W3_ThePlayerInTheHutShootsCoconutsAtTheMouse()
+    public void ThePlayerInTheHutShootsCoconutsAtTheMouse()
     {
         Play.Game();
         Play.FirstWave();
@@ -91,7 +91,7 @@ public class CombatTests
     }
 
     [Fact]
-    public void W4_TowersShootTheEnemiesInTheirRangeAndTrapsHurtThem()
+    public void TowersShootTheEnemiesInTheirRangeAndTrapsHurtThem()
     {
         Play.Game();
         Play.FirstWave();
@@ -140,7 +140,7 @@ public class CombatTests
     }
 
     [Fact]
-    public void W5_WithNoEnemyLeftTheWaveEnds()
+    public void WithNoEnemyLeftTheWaveEnds()
     {
         Play.Game();
         GameManager.Instance.SpawnAlly();
@@ -170,7 +170,7 @@ public class CombatTests
     }
 
     [Fact]
-    public void W6_TheGameIsOverWhenTheHutFalls()
+    public void TheGameIsOverWhenTheHutFalls()
     {
         Play.Game();
         GameManager first = GameManager.Instance;

@@ -7,7 +7,7 @@ using Xunit;
 public class ControlTests
 {
     [Fact]
-    public void M5_ThePauseMenuAndItsSettings()
+    public void ThePauseMenuAndItsSettings()
     {
         Play.Game();
         InterfaceManager ui = InterfaceManager.Instance;
@@ -55,7 +55,7 @@ public class ControlTests
     }
 
     [Fact]
-    public void M6_TheSpeedAndMenuKeys()
+    public void TheSpeedAndMenuKeys()
     {
         Play.Game();
         InterfaceManager ui = InterfaceManager.Instance;
@@ -100,7 +100,7 @@ public class ControlTests
     }
 
     [Fact]
-    public void M7_TheCameraPansZoomsFollowsAndShakes()
+    public void TheCameraPansZoomsFollowsAndShakes()
     {
         Play.Game();
         CameraMovement camera = Camera.main.GetComponent<CameraMovement>();

@@ -29,7 +29,7 @@ public class GatheringTests
     }
 
     [Fact]
-    public void G2_ChoppingATreeBringsItsWoodToTheHut()
+    public void ChoppingATreeBringsItsWoodToTheHut()
     {
         Play.Game();
         TreeScript tree = Nearest(Trees);
@@ -53,7 +53,7 @@ public class GatheringTests
     }
 
     [Fact]
-    public void G3_MiningARockBringsItsStoneToTheHut()
+    public void MiningARockBringsItsStoneToTheHut()
     {
         Play.Game();
         RockScript rock = Nearest(Rocks);
@@ -71,7 +71,7 @@ public class GatheringTests
     }
 
     [Fact]
-    public void G4_HarvestingACoconutTreeThatRegrows()
+    public void HarvestingACoconutTreeThatRegrows()
     {
         Play.Game();
         HarvestScript palm = Nearest(LevelManager.Instance.CoconutTrees.ToArray());
@@ -92,7 +92,7 @@ public class GatheringTests
     }
 
     [Fact]
-    public void G5_InteractOnAFreeTileWalksThePlayerThere()
+    public void InteractOnAFreeTileWalksThePlayerThere()
     {
         Play.Game();
         Play.Interact(Play.Tile(22, 30).gameObject);
@@ -102,7 +102,7 @@ public class GatheringTests
     }
 
     [Fact]
-    public void G6_TheQueueHoldsFiveEventsAndCancelsThem()
+    public void TheQueueHoldsFiveEventsAndCancelsThem()
     {
         Play.Game();
         TreeScript[] trees = Trees.Take(6).ToArray();

@@ -6,7 +6,7 @@ using Xunit;
 public class LevelTests
 {
     [Fact]
-    public void G1_GameSceneBuildsTheIslandAndTheHut()
+    public void GameSceneBuildsTheIslandAndTheHut()
     {
         Play.Game();
         LevelManager level = LevelManager.Instance;

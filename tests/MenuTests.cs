@@ -6,7 +6,7 @@ using Xunit;
 public class MenuTests
 {
     [Fact]
-    public void M1_MainMenuWritesTheDefaultsAndShowsTheSavedOnes()
+    public void MainMenuWritesTheDefaultsAndShowsTheSavedOnes()
     {
         Play.Boot();
         Play.Frames(0.1f);
@@ -42,7 +42,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M4_StartGoesThroughTheArrivalCutsceneWithTheTutorial()
+    public void StartGoesThroughTheArrivalCutsceneWithTheTutorial()
     {
         Play.Boot();
         Object.FindObjectOfType<MainMenu>().StartGame();
@@ -60,7 +60,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M4_StartGoesStraightToLoadingWithoutTheTutorial()
+    public void StartGoesStraightToLoadingWithoutTheTutorial()
     {
         Play.Boot();
         MainMenu menu = Object.FindObjectOfType<MainMenu>();
@@ -81,7 +81,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M2_TheSettingsWriteTheirPrefs()
+    public void TheSettingsWriteTheirPrefs()
     {
         Play.Boot();
         MainMenu menu = Object.FindObjectOfType<MainMenu>();
@@ -114,7 +114,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M3_AKeyPressedAfterAKeyButtonBecomesTheBinding()
+    public void AKeyPressedAfterAKeyButtonBecomesTheBinding()
     {
         Play.Boot();
         MainMenu menu = Object.FindObjectOfType<MainMenu>();

@@ -23,7 +23,7 @@ public class StoryTests
     }
 
     [Fact]
-    public void S1_TheFirstEnemiesBeatStevieUpBeforeTheFirstWave()
+    public void TheFirstEnemiesBeatStevieUpBeforeTheFirstWave()
     {
         Play.Game();
         PlayerScript player = Play.Player;
@@ -54,7 +54,7 @@ public class StoryTests
     }
 
     [Fact]
-    public void S1_SkippingGoesStraightToTheFirstWave()
+    public void SkippingGoesStraightToTheFirstWave()
     {
         Play.Game();
         Play.Until(() => Private<GameObject>(Game, "skipButton").activeSelf, 61, "the first enemies", 0.05f);
@@ -81,7 +81,7 @@ public class StoryTests
     }
 
     [Fact]
-    public void S2_AfterTheFirstBossWaveAnAllyArrives()
+    public void AfterTheFirstBossWaveAnAllyArrives()
     {
         BossWave(() => Game.JumpToAlly());
         Assert.Equal(2, Game.gameLevel);
@@ -109,7 +109,7 @@ public class StoryTests
     }
 
     [Fact]
-    public void S2_SkippingTheAllyCutsceneStillBringsTheAlly()
+    public void SkippingTheAllyCutsceneStillBringsTheAlly()
     {
         BossWave(() => Game.JumpToAlly());
         CutsceneAllyArrives cutscene = Object.FindObjectOfType<CutsceneAllyArrives>();
@@ -124,7 +124,7 @@ public class StoryTests
     }
 
     [Fact]
-    public void S3_AllyTasksTurretsAndNewAllies()
+    public void AllyTasksTurretsAndNewAllies()
     {
         Play.Game();
         Play.FirstWave();
@@ -185,7 +185,7 @@ public class StoryTests
     }
 
     [Fact]
-    public void S4_AfterTheSecondBossWaveTheVolcanoWakesAndTheShipWins()
+    public void AfterTheSecondBossWaveTheVolcanoWakesAndTheShipWins()
     {
         BossWave(() => Game.JumpToVolcano());
         Assert.Equal(3, Game.playerLevel);
@@ -228,7 +228,7 @@ public class StoryTests
     }
 
     [Fact]
-    public void S4_WhenTheVolcanoTimerRunsOutTheGameIsLost()
+    public void WhenTheVolcanoTimerRunsOutTheGameIsLost()
     {
         BossWave(() => Game.JumpToVolcano());
         Play.Frames(1);
@@ -250,7 +250,7 @@ public class StoryTests
     }
 
     [Fact]
-    public void S6_TheCheats()
+    public void TheCheats()
     {
         Play.Game();
         InterfaceManager.Instance.ShowCheatField();
@@ -278,7 +278,7 @@ public class StoryTests
     }
 
     [Fact]
-    public void S6_TheLevel3DemoBuildsTheBaseAndWakesTheVolcano()
+    public void TheLevel3DemoBuildsTheBaseAndWakesTheVolcano()
     {
         Play.Boot();
         PlayerPrefs.SetInt("tutorial", 0);

@@ -87,14 +87,14 @@ public class TutorialTests
     }
 
     [Fact]
-    public void S5_TheFirstLessonsTeachLookingWalkingBuildingAndChopping()
+    public void TheFirstLessonsTeachLookingWalkingBuildingAndChopping()
     {
         FirstLessons();
         Play.NoErrors();
     }
 
     [Fact]
-    public void S5_TheFirstWaveAndTheFirstAllyHaveTheirLessons()
+    public void TheFirstWaveAndTheFirstAllyHaveTheirLessons()
     {
         FirstLessons();
         Play.FirstWave();

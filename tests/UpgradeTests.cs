@@ -19,7 +19,7 @@ public class UpgradeTests
     }
 
     [Fact]
-    public void B6_ResearchAtTheHammockUnlocksABuilding()
+    public void ResearchAtTheHammockUnlocksABuilding()
     {
         Play.Game();
         PlayerScript player = Play.Player;
@@ -64,7 +64,7 @@ public class UpgradeTests
     }
 
     [Fact]
-    public void B7_TheHutStorageAndPlankMakerUpgrade()
+    public void TheHutStorageAndPlankMakerUpgrade()
     {
         Play.Game();
         Play.FirstWave();
@@ -98,7 +98,7 @@ public class UpgradeTests
     }
 
     [Fact]
-    public void B7_TheCatapultSapTowerAndAllyTurretUpgrade()
+    public void TheCatapultSapTowerAndAllyTurretUpgrade()
     {
         Play.Game();
         Play.FirstWave();
