@@ -36,7 +36,7 @@ public class SpawnScript : MonoBehaviour
         while (enemies.Count > 0)
         {
             int seed = Random.Range(0, enemies.Count); //picking random enemy index
-            enemy = ((GameObject)Instantiate(enemyPrefabs[(int)enemies[seed].Class + ((int)enemies[seed].Type *3)], LevelManager.Instance.Tiles[GridPosition].WorldPosition, Quaternion.identity)).GetComponent<EnemyScript>();
+            enemy = Instantiate(enemyPrefabs[(int)enemies[seed].Class + ((int)enemies[seed].Type *3)], LevelManager.Instance.Tiles[GridPosition].WorldPosition, Quaternion.identity).GetComponent<EnemyScript>();
             enemy.transform.SetParent(this.transform);
             EnemyClass newEnemyClass = null;
             EnemyType newEnemyType = null;
@@ -75,7 +75,7 @@ public class SpawnScript : MonoBehaviour
 
     public void SpawnBoss()
     {
-        EnemyScript enemy = ((GameObject)Instantiate(boss, LevelManager.Instance.Tiles[GridPosition].WorldPosition, Quaternion.identity)).GetComponent<EnemyScript>();
+        EnemyScript enemy = Instantiate(boss, LevelManager.Instance.Tiles[GridPosition].WorldPosition, Quaternion.identity).GetComponent<EnemyScript>();
         enemy.SetUp(GridPosition, new BlueEnemyClass(), new BossEnemyType());
     }
     #endregion

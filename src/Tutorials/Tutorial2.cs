@@ -34,7 +34,7 @@ public class Tutorial2 : TutorialObject
             walkTut = true;
             Singleton<TutorialManager>.Instance.tutorialBox.SetActive(true);
             targetTile = Singleton<LevelManager>.Instance.Tiles[target];
-            ArrowPrefab = (GameObject)Instantiate(ArrowPrefab, targetTile.WorldPosition, Quaternion.identity);
+            ArrowPrefab = Instantiate(ArrowPrefab, targetTile.WorldPosition, Quaternion.identity);
             ArrowPrefab.transform.SetParent(targetTile.transform);
             targetTile.GetComponent<SpriteRenderer>().color = new Color(97f / 255f, 192 / 255f, 100 / 255f);
 

@@ -78,7 +78,7 @@ public class Tutorial4 : TutorialObject
 
             Singleton<InterfaceManager>.Instance.selectedGameObject = Singleton<TutorialManager>.Instance.TutorialTree;
             Singleton<InterfaceManager>.Instance.ShowTree(Singleton<TutorialManager>.Instance.TutorialTree);
-            treeArrow = (GameObject)Instantiate(treeArrow, Singleton<LevelManager>.Instance.Tiles[Singleton<TutorialManager>.Instance.treePosition].WorldPosition + new Vector3(0, 6, 0), Quaternion.identity);
+            treeArrow = Instantiate(treeArrow, Singleton<LevelManager>.Instance.Tiles[Singleton<TutorialManager>.Instance.treePosition].WorldPosition + new Vector3(0, 6, 0), Quaternion.identity);
             treeArrow.transform.SetParent(Singleton<LevelManager>.Instance.Tiles[Singleton<TutorialManager>.Instance.treePosition].transform);
             Singleton<GameManager>.Instance.GameSpeed = 1;
         }

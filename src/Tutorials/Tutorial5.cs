@@ -98,7 +98,7 @@ public class Tutorial5 : TutorialObject
                 tutorialBar.transform.position = new Vector3(tutorialBar.transform.position.x, tutorialBar.transform.position.y - 60f);
                 Singleton<TutorialManager>.Instance.tutorialText.text = TutorialText[tutorialIndex++];
                 Singleton<GameManager>.Instance.PanToHammock();
-                hamockArrow = (GameObject)Instantiate(hamockArrow, Singleton<LevelManager>.Instance.Tiles[new Point(9, 31)].WorldPosition, Quaternion.identity);
+                hamockArrow = Instantiate(hamockArrow, Singleton<LevelManager>.Instance.Tiles[new Point(9, 31)].WorldPosition, Quaternion.identity);
                 treeArrow.SetActive(true);
             }
         }
@@ -126,7 +126,7 @@ public class Tutorial5 : TutorialObject
 
     public override void ShowTutorial()
     {
-        mapArrow = (GameObject)Instantiate(mapArrow, Singleton<LevelManager>.Instance.Tiles[new Point(15, 26)].WorldPosition, Quaternion.identity);
+        mapArrow = Instantiate(mapArrow, Singleton<LevelManager>.Instance.Tiles[new Point(15, 26)].WorldPosition, Quaternion.identity);
         Singleton<GameManager>.Instance.GameSpeed = 1;
         Singleton<TutorialManager>.Instance.tutorialBox.SetActive(true);
         Singleton<TutorialManager>.Instance.tutorialText.text = TutorialText[tutorialIndex++];

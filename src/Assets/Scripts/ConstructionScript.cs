@@ -267,7 +267,7 @@ public class ConstructionScript : ResourceObjects
     /// </summary>
     public void EndAnimation()
     {
-        BuildingsSuperClass go = (Instantiate(buildingBuilding.BuildingPrefab, LevelManager.Instance.Tiles[GridPosition].WorldPosition, Quaternion.identity) as GameObject).GetComponent<BuildingsSuperClass>();
+        BuildingsSuperClass go = Instantiate(buildingBuilding.BuildingPrefab, LevelManager.Instance.Tiles[GridPosition].WorldPosition, Quaternion.identity).GetComponent<BuildingsSuperClass>();
         go.SetUp(GridPosition, upOffset, lowOffset);
 
         //Removes the events and interfaces and editors 

@@ -698,7 +698,7 @@ public class GameManager : Singleton<GameManager>
     //Health bar
     private void DisplayHealth()
     {
-        healthBar.fillAmount = (float)MyHut.myHealth / (MyHut.totalHealth * 1f);
+        healthBar.fillAmount = MyHut.myHealth / (MyHut.totalHealth * 1f);
         if (MyHut.myHealth <= 0)
         {
             GameOver();

@@ -148,7 +148,7 @@ public class HutScript : Building
             {
                 wait = 0f;
                 //Create the coconut and set it to shoot in the direction it is pointng
-                Projectile temp = ((GameObject)Instantiate(myProjectile, transform.position + offset, Quaternion.identity)).GetComponent<Projectile>();
+                Projectile temp = Instantiate(myProjectile, transform.position + offset, Quaternion.identity).GetComponent<Projectile>();
                 temp.SetProjectile(HutTarget.Instance.MakeTarget(targetList, transform), damage, ProjectileType.Coconut, 0f);                
                 GetComponent<AudioSource>().Play();
             }

@@ -79,8 +79,8 @@ public class MainMenu : MonoBehaviour
 
         if (PlayerPrefs.HasKey(DIFFICULTY))
         {
-            difficultySlider.value = (float)PlayerPrefs.GetInt(DIFFICULTY);
-            difficultyValue.text = (int)(PlayerPrefs.GetInt(DIFFICULTY)) + "";
+            difficultySlider.value = PlayerPrefs.GetInt(DIFFICULTY);
+            difficultyValue.text = PlayerPrefs.GetInt(DIFFICULTY) + "";
         }
         else
         { // initialize difficulty to be NORMAL
