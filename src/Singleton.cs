@@ -11,12 +11,12 @@ public abstract class Singleton<T> : MonoBehaviour where T : MonoBehaviour
     {
         get
         {
-            if (Singleton<T>.instance == null)
+            if (instance == null)
             {
-                Singleton<T>.instance = FindObjectOfType<T>();
+                instance = FindObjectOfType<T>();
             }
 
-            return Singleton<T>.instance;
+            return instance;
         }
     }
 }

@@ -205,7 +205,7 @@ public class InterfaceManager : Singleton<InterfaceManager>
         setup = false;
         Singleton<KeyManager>.Instance.ready = true;
         SetupPauseMenu();
-        GameManager.UpdateMedia += new GameManager.ChangeGameSpeed(UpdateSpeed);
+        GameManager.UpdateMedia += UpdateSpeed;
         hutHealthbar.fillAmount = 1f;
         day = 0;
         HideAllGameObjects();
@@ -872,7 +872,7 @@ public class InterfaceManager : Singleton<InterfaceManager>
 
     private void OnDestroy()
     {
-        GameManager.UpdateMedia -= new GameManager.ChangeGameSpeed(UpdateSpeed);
+        GameManager.UpdateMedia -= UpdateSpeed;
     }
     #endregion
 

@@ -19,7 +19,6 @@ public class ResearchScript : ResourceBuilding
     // Use this for initialization
     void Start()
     {
-        ;
     }
 
     public override void SetUp(Point gridPos, Point upSet, Point lowSet)
@@ -117,7 +116,7 @@ public class ResearchScript : ResourceBuilding
                     GameManager.Instance.SetResearchComplete(currentToken);
                     CurrentResearch = NoResearchSprite;
                 }
-                healthbarSlider.fillAmount = timer / (timerForEvent * 1);
+                healthbarSlider.fillAmount = timer / timerForEvent;
             }
             else
             {

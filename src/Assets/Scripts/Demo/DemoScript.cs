@@ -89,7 +89,7 @@ public class DemoScript : Singleton<DemoScript>
 
         SpikeTrapScript tempTrap = Instantiate(SpikeTrap, Singleton<LevelManager>.Instance.Tiles[new Point(15, 23)].GetComponent<TileScript>().WorldPosition, Quaternion.identity)
         .GetComponent<SpikeTrapScript>();
-        Singleton<LevelManager>.Instance.SetTileBuildStatus(new Point(15, 23), new Point(15, 23), false); ;
+        Singleton<LevelManager>.Instance.SetTileBuildStatus(new Point(15, 23), new Point(15, 23), false);
         tempTrap.SetUp(new Point(15, 23), new Point(0, 0), new Point(0, 0));
         tempTrap.Upgrade();
 
