@@ -53,16 +53,16 @@ public class Tutorial3 : TutorialObject
         }
         else
         {
-            if (LessonsArray[0])
+            if (LessonsArray[(int)Lessons.BuildingMenu])
             {
                 if (Singleton<InterfaceManager>.Instance.State == selectedScript.infoState.Building)
                 {
-                    LessonsArray[0] = false;
+                    LessonsArray[(int)Lessons.BuildingMenu] = false;
                     PlayCheckboxAnimation();
                     ShowLesson2();
                 }
             }
-            else if (LessonsArray[1])
+            else if (LessonsArray[(int)Lessons.SelectHut])
             {
                 if (!showLesson)
                 {
@@ -74,13 +74,13 @@ public class Tutorial3 : TutorialObject
                     if (Singleton<GameManager>.Instance.BuildingClicked != null)
                     {
                         ShowLesson3();
-                        LessonsArray[1] = false;
+                        LessonsArray[(int)Lessons.SelectHut] = false;
                         PlayCheckboxAnimation();
                         Singleton<EventManager>.Instance.buildingTutorialHut = true;
                     }
                 }
             }
-            else if (LessonsArray[2])
+            else if (LessonsArray[(int)Lessons.PlaceBuilding])
             {
                 Singleton<GameManager>.Instance.GameSpeed = 1;
                 if (!showLesson)
@@ -92,7 +92,7 @@ public class Tutorial3 : TutorialObject
                     Lesson3();
                 }
             }
-            else if (LessonsArray[3])
+            else if (LessonsArray[(int)Lessons.PauseButton])
             {
                 Singleton<EventManager>.Instance.buildingTutorialHut = false;
                 if (!showLesson)
@@ -104,7 +104,7 @@ public class Tutorial3 : TutorialObject
                     ArrowPauseButton.SetActive(true);
                     if (Singleton<GameManager>.Instance.GameSpeed != 0)
                     {
-                        LessonsArray[3] = false;
+                        LessonsArray[(int)Lessons.PauseButton] = false;
                         ArrowPauseButton.SetActive(false);
                         tutorialIndex++;
                         PlayCheckboxAnimation();
@@ -134,7 +134,7 @@ public class Tutorial3 : TutorialObject
     private void ShowLesson2()
     {
         ArrowBuildingMenu.SetActive(false);
-        LessonsArray[1] = true;
+        LessonsArray[(int)Lessons.SelectHut] = true;
         Singleton<GameManager>.Instance.AddResources(new Resources(15, 0, 0, 0));
     }
 
@@ -142,7 +142,7 @@ public class Tutorial3 : TutorialObject
     {
         Singleton<InterfaceManager>.Instance.DisplayErrorMessage(string.Empty, 1f);
         showLesson = false;
-        LessonsArray[2] = true;
+        LessonsArray[(int)Lessons.PlaceBuilding] = true;
     }
 
     private void Lesson3()
@@ -161,8 +161,8 @@ public class Tutorial3 : TutorialObject
             if (Singleton<EventManager>.Instance.TriggerHutConstruction())
             {
                 PlayCheckboxAnimation();
-                LessonsArray[2] = false;
-                LessonsArray[3] = false;
+                LessonsArray[(int)Lessons.PlaceBuilding] = false;
+                LessonsArray[(int)Lessons.PauseButton] = false;
                 ShowLesson4();
             }
         }
@@ -171,7 +171,7 @@ public class Tutorial3 : TutorialObject
     private void ShowLesson4()
     {
         showLesson = false;
-        LessonsArray[3] = true;
+        LessonsArray[(int)Lessons.PauseButton] = true;
     }
 
     private void LessonInterval()

@@ -74,7 +74,7 @@ public class BuildingUnlockButtonScript : MonoBehaviour
                 }
                 break;
             case BuildingType.WatchTower:
-                if(Singleton<GameManager>.Instance.numberOfWatchTowers < MaxOccurances && Singleton<GameManager>.Instance.UpgradeKeys[16])
+                if(Singleton<GameManager>.Instance.numberOfWatchTowers < MaxOccurances && Singleton<GameManager>.Instance.UpgradeKeys[(int)UpgradeTokens.WatchTower])
                 {
                     builingButton.interactable = true;
                     builingImage.sprite = unlockedSprite;
@@ -86,7 +86,7 @@ public class BuildingUnlockButtonScript : MonoBehaviour
                 }
                 break;
             case BuildingType.AllyTurret:
-                if(Singleton<GameManager>.Instance.numberOfAllyTurret < MaxOccurances && Singleton<GameManager>.Instance.UpgradeKeys[9])
+                if(Singleton<GameManager>.Instance.numberOfAllyTurret < MaxOccurances && Singleton<GameManager>.Instance.UpgradeKeys[(int)UpgradeTokens.AllyTurret])
                 {
                     builingButton.interactable = true;
                     builingImage.sprite = unlockedSprite;
@@ -115,7 +115,7 @@ public class BuildingUnlockButtonScript : MonoBehaviour
             {
                 Singleton<InterfaceManager>.Instance.DisplayErrorMessage("<size='22'>You can not have more than one watch tower</size>", 3);
             }
-            if (!Singleton<GameManager>.Instance.UpgradeKeys[16])
+            if (!Singleton<GameManager>.Instance.UpgradeKeys[(int)UpgradeTokens.WatchTower])
             {
                 Singleton<InterfaceManager>.Instance.DisplayErrorMessage("You have not unlocked this yet", 2);
             }
@@ -126,7 +126,7 @@ public class BuildingUnlockButtonScript : MonoBehaviour
             {
                 Singleton<InterfaceManager>.Instance.DisplayErrorMessage("<size='22'>You do not have enough allies to man the turret</size>", 3);
             }
-            if (!Singleton<GameManager>.Instance.UpgradeKeys[9])
+            if (!Singleton<GameManager>.Instance.UpgradeKeys[(int)UpgradeTokens.AllyTurret])
             {
                 Singleton<InterfaceManager>.Instance.DisplayErrorMessage("You have not unlocked this yet", 2);
             }
