@@ -35,12 +35,12 @@ public class SpawnScript : MonoBehaviour
 
         while (enemies.Count > 0)
         {
-            int seed = Random.Range(0, enemies.Count); //picking random enemy index
-            enemy = Instantiate(enemyPrefabs[(int)enemies[seed].Class + ((int)enemies[seed].Type *3)], LevelManager.Instance.Tiles[GridPosition].WorldPosition, Quaternion.identity).GetComponent<EnemyScript>();
+            int index = Random.Range(0, enemies.Count); //picking random enemy index
+            enemy = Instantiate(enemyPrefabs[(int)enemies[index].Class + ((int)enemies[index].Type *3)], LevelManager.Instance.Tiles[GridPosition].WorldPosition, Quaternion.identity).GetComponent<EnemyScript>();
             enemy.transform.SetParent(this.transform);
             EnemyClass newEnemyClass = null;
             EnemyType newEnemyType = null;
-            switch (enemies[seed].Class)
+            switch (enemies[index].Class)
             {
                 case ClassOfEnemy.Green:
                     newEnemyClass = new GreenEnemyClass();
@@ -53,7 +53,7 @@ public class SpawnScript : MonoBehaviour
                     break;
             }
 
-            switch (enemies[seed].Type)
+            switch (enemies[index].Type)
             {
                 case TypeOfEnemy.Basic:
                     newEnemyType = new BasicEnemyType();
@@ -68,7 +68,7 @@ public class SpawnScript : MonoBehaviour
 
             enemy.SetUp(GridPosition, newEnemyClass, newEnemyType);
 
-            enemies.RemoveAt(seed); //removing enemy from list
+            enemies.RemoveAt(index); //removing enemy from list
             yield return new WaitForSeconds(2.5f);
         }
     }

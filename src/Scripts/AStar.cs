@@ -145,9 +145,9 @@ public static class AStar
 
     public static Node WalkToBuilding(Point currentPosition, Dictionary<Point, Direction> buildingTiles)
     {
-        TileScript tempTile = null;
+        TileScript bestTile = null;
 
-        int closestTile = int.MaxValue;
+        int lowestCost = int.MaxValue;
         int cost = 0;
 
         //iterating for every unit in our list of tiles
@@ -159,14 +159,14 @@ public static class AStar
             cost = Math.Abs(currentPosition.X - unit.Key.X) + Math.Abs(currentPosition.Y - unit.Key.Y) + LookAtwalkableNeighbours(checkTile) + (EnemiesOnTile(checkTile) * 10);
 
             // if the tile is a better option and walkable assign it as the best option
-            if (cost < closestTile && checkTile.walkable)
+            if (cost < lowestCost && checkTile.walkable)
             {
-                closestTile = cost;
-                tempTile = checkTile;
+                lowestCost = cost;
+                bestTile = checkTile;
             }
         }
 
-        return new Node(tempTile);
+        return new Node(bestTile);
     }
 
     //Number of enemies on the tile

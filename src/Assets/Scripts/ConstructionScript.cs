@@ -267,8 +267,8 @@ public class ConstructionScript : ResourceObjects
     /// </summary>
     public void EndAnimation()
     {
-        BuildingsSuperClass go = Instantiate(buildingBuilding.BuildingPrefab, LevelManager.Instance.Tiles[GridPosition].WorldPosition, Quaternion.identity).GetComponent<BuildingsSuperClass>();
-        go.SetUp(GridPosition, upOffset, lowOffset);
+        BuildingsSuperClass newBuilding = Instantiate(buildingBuilding.BuildingPrefab, LevelManager.Instance.Tiles[GridPosition].WorldPosition, Quaternion.identity).GetComponent<BuildingsSuperClass>();
+        newBuilding.SetUp(GridPosition, upOffset, lowOffset);
 
         //Removes the events and interfaces and editors 
         GameManager.UpdateMedia -= Speed;

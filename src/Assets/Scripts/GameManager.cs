@@ -622,25 +622,25 @@ public class GameManager : Singleton<GameManager>
     public void SpawnBoss()
     {
         bossSpawned = true;
-        SpawnScript randomSpawn;
+        SpawnScript bossSpawn;
         if (bossCounter == 1)
         {
-            randomSpawn = SpawnPoints[3];
-            randomSpawn.SpawnBoss();
+            bossSpawn = SpawnPoints[3];
+            bossSpawn.SpawnBoss();
             gameLevel++;
             Singleton<EventManager>.Instance.PlayerLevel2();
         }
         else if (bossCounter == 2)
         {
-            randomSpawn = SpawnPoints[14];
-            randomSpawn.SpawnBoss();
+            bossSpawn = SpawnPoints[14];
+            bossSpawn.SpawnBoss();
             gameLevel++;
             Singleton<EventManager>.Instance.PlayerLevel3();
         }
         else if (bossCounter == 3)
         {
-            randomSpawn = SpawnPoints[8];
-            randomSpawn.SpawnBoss();
+            bossSpawn = SpawnPoints[8];
+            bossSpawn.SpawnBoss();
             gameLevel++;
         }
     }

@@ -33,10 +33,10 @@ public class TutorialManager : Singleton<TutorialManager>
         GameManager.Instance.GameSpeed = 0;
 
         // spawn the tree so players can see it.
-        GameObject tempMark = Instantiate(TutorialTree,
+        GameObject tree = Instantiate(TutorialTree,
                                           LevelManager.Instance.Tiles[treePosition].GetComponent<TileScript>().WorldPosition,
                                           Quaternion.identity);
-        ResourceObjects temp = tempMark.GetComponent<ResourceObjects>();
+        ResourceObjects temp = tree.GetComponent<ResourceObjects>();
         temp.SetUp(treePosition);
     }
 

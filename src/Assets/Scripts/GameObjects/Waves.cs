@@ -6,9 +6,9 @@ public struct EnemyStruct
     public TypeOfEnemy Type;
     public ClassOfEnemy Class;
 
-    public EnemyStruct(TypeOfEnemy enemyStats, ClassOfEnemy colour)
+    public EnemyStruct(TypeOfEnemy type, ClassOfEnemy colour)
     {
-        Type = enemyStats;
+        Type = type;
         Class = colour;
 
     }

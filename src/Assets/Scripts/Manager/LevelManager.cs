@@ -187,7 +187,7 @@ public class LevelManager : Singleton<LevelManager>
 
         Tiles = new Dictionary<Point, TileScript>();
 
-        Vector3 maxTile = Camera.main.ScreenToWorldPoint(new Vector3(0, Screen.height));
+        Vector3 worldStart = Camera.main.ScreenToWorldPoint(new Vector3(0, Screen.height));
 
         string[] mapData = CalculateMap();
 
@@ -202,7 +202,7 @@ public class LevelManager : Singleton<LevelManager>
 
             for (int x = 0; x < mapXSize; x++)
             {
-                PlaceTile(newTiles[x].ToString(), x, y, maxTile);
+                PlaceTile(newTiles[x].ToString(), x, y, worldStart);
 
                 if (y < mapYSize - sandTiles && y >= ySpawnOffset && x >= xSpawnOffset && x < mapXSize - xSpawnOffset)
                 {
