@@ -181,7 +181,7 @@ public abstract class Friendlies : MonoBehaviour
                 ClearPath();
             }
 
-            for (int i = 1; i < myQueue.Count - 1; i++)
+            for (int i = myQueue.Count - 2; i >= 1; i--)
             {
                 if (myQueue[i].Event == State.Walking)
                 {
@@ -858,23 +858,23 @@ public abstract class Friendlies : MonoBehaviour
         else if ((currentPosition.Y > nextPositoin.Y) && (currentPosition.X == nextPositoin.X))
         {
             characterAnimation.SetInteger("Horizontal", 0);
-            characterAnimation.SetInteger("Verticle", -1);
+            characterAnimation.SetInteger("Verticle", 1);
 
         }
         else if ((currentPosition.Y < nextPositoin.Y) && (currentPosition.X == nextPositoin.X))
         {
             characterAnimation.SetInteger("Horizontal", 0);
-            characterAnimation.SetInteger("Verticle", 1);
+            characterAnimation.SetInteger("Verticle", -1);
 
         }
         else if ((currentPosition.Y == nextPositoin.Y) && (currentPosition.X < nextPositoin.X))
         {
-            characterAnimation.SetInteger("Horizontal", -1);
+            characterAnimation.SetInteger("Horizontal", 1);
             characterAnimation.SetInteger("Verticle", 0);
         }
         else if ((currentPosition.Y == nextPositoin.Y) && (currentPosition.X > nextPositoin.X))
         {
-            characterAnimation.SetInteger("Horizontal", 1);
+            characterAnimation.SetInteger("Horizontal", -1);
             characterAnimation.SetInteger("Verticle", 0);
         }
         else if ((currentPosition.Y < nextPositoin.Y) && (currentPosition.X < nextPositoin.X))
@@ -1231,9 +1231,12 @@ public class PlayerScript : Friendlies
 
     public void SuperStevie()
     {
-        savedCarry = maxCarryWeight;
-        savedGather = gatherRate;
-        savedSpeed = speed;
+        if (!IsInvoking("ResetPlayer"))
+        {
+            savedCarry = maxCarryWeight;
+            savedGather = gatherRate;
+            savedSpeed = speed;
+        }
 
         maxCarryWeight = 100;
         gatherRate = .1f;

@@ -53,11 +53,22 @@ public class CombatTests
         Assert.Same(GameManager.Instance.MyHut, Private<BuildingsSuperClass>(green, "targetBuilding"));
         Play.Until(() => !Private<bool>(yellow, "isActive"), 60, "the yellow enemy to reach the storage", 0.05f);
         Assert.Contains(yellow.GridPosition, storage.AttackTiles.Keys);
+        Dictionary<string, int> integers = Private<Dictionary<string, int>>(yellow.GetComponent<Animator>(), "integers");
+        System.Reflection.MethodInfo walk = typeof(EnemyScript).GetMethod("AinimateEnemyWalking", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        walk.Invoke(yellow, new object[] { new Point(5, 5), new Point(4, 6) });
+        int[] diagonal = { integers["Horizontal"], integers["Verticle"] };
+        walk.Invoke(yellow, new object[] { new Point(5, 5), new Point(4, 5) });
+        Assert.Equal(diagonal[0], integers["Horizontal"]);
+        walk.Invoke(yellow, new object[] { new Point(5, 5), new Point(5, 6) });
+        Assert.Equal(diagonal[1], integers["Verticle"]);
 
         yellow.SendMessage("Attack");
         Assert.Equal(585, storage.myHealth);
         storage.TakeDamage(585);
         Assert.True(storage.GetComponent<Animator>().IsTriggerSet("Destroy"));
+        storage.GetComponent<Animator>().ResetTrigger("Destroy");
+        yellow.SendMessage("Attack");
+        Assert.False(storage.GetComponent<Animator>().IsTriggerSet("Destroy"));
         Play.Frames(0.1f);
         Assert.Same(GameManager.Instance.MyHut, Private<BuildingsSuperClass>(yellow, "targetBuilding"));
         storage.SendMessage("AnimationDestory");
@@ -185,7 +196,11 @@ public class CombatTests
         GameManager.Instance.MyHut.TakeDamage(1000);
         Play.Frames(0.1f);
         Assert.True(GameManager.Instance.gameOver);
-        Assert.True(Private<Animator>(CutSceneManager.Instance, "gameEndFade").IsTriggerSet("FadeToBlack"));
+        Animator fade = Private<Animator>(CutSceneManager.Instance, "gameEndFade");
+        Assert.True(fade.IsTriggerSet("FadeToBlack"));
+        fade.ResetTrigger("FadeToBlack");
+        Play.Frames(0.1f);
+        Assert.False(fade.IsTriggerSet("FadeToBlack"));
         Play.Frames(4);
         Assert.Equal("GameOver", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Play.NoErrors();
@@ -290,6 +305,8 @@ public class CombatTests
         Assert.Equal(new Point(0, 15), spawns[3].GridPosition);
         Assert.Equal(Play.Tile(0, 15).WorldPosition, boss.transform.position);
         Assert.True(InterfaceManager.Instance.healthbar.activeSelf);
+        GameManager.Instance.Resart();
+        Play.Frames(0.1f);
         Play.NoErrors();
     }
 

@@ -171,6 +171,24 @@ public class StoryTests
         Play.EndWave();
         Assert.Equal(2, AllyManager.Instance.allies.Count);
         Assert.True(ally.gameObject.activeSelf);
+
+        //Two tiles right and one up is not next to the turret
+        ally.GridPosition = turret.GridPosition + new Point(2, -1);
+        ally.CallMyManagerInactive(Game.MyHut.goldenTile);
+        Assert.True(ally.gameObject.activeSelf);
+        Assert.Equal(State.Walking, Queue(ally).Last().Event);
+
+        //Idling, the ally steps up to three tiles either way
+        System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+        System.Collections.Generic.HashSet<int> steps = new System.Collections.Generic.HashSet<int>();
+        for (int i = 0; i < 40; i++)
+        {
+            ally.GridPosition = new Point(20, 24);
+            typeof(AllyScript).GetField("idleTimer", flags).SetValue(ally, 7f);
+            typeof(AllyScript).GetMethod("Idle", flags).Invoke(ally, null);
+            steps.Add(Private<EventObject>(ally, "currentEvent").Goal.X - 20);
+        }
+        Assert.Equal(new[] { -3, -2, -1, 0, 1, 2, 3 }, steps.OrderBy(step => step));
         Play.NoErrors();
     }
 
@@ -265,6 +283,7 @@ public class StoryTests
 
         PlayerScript player = Play.Player;
         EventManager.Instance.SuperStevie();
+        EventManager.Instance.SuperStevie();
         Assert.Equal(100, Private<int>(player, "maxCarryWeight"));
         Assert.Equal(10, Private<float>(player, "speed"));
         Play.Frames(30.1f, 0.1f);
@@ -355,6 +374,17 @@ public class StoryTests
         ally.FindClosest(State.Minning);
         nearest = LevelManager.Instance.Tiles.Values.Where(t => t.myRock != null).Min(t => distance(t.GridPosition));
         Assert.Equal(nearest, distance(Queue(ally)[0].Rock.GridPosition));
+
+        //The only tree left is in the map's far corner
+        ally.ClearQueue();
+        TreeScript far = LevelManager.Instance.Tiles.Values.First(t => t.myTree != null).myTree;
+        foreach (TileScript tile in LevelManager.Instance.Tiles.Values)
+        {
+            tile.myTree = null;
+        }
+        Play.Tile(0, 0).myTree = far;
+        ally.FindClosest(State.Chopping);
+        Assert.Same(far, Queue(ally)[0].Tree);
         Play.NoErrors();
     }
 }

@@ -259,6 +259,11 @@ namespace UnityEngine
             Lifecycle.invokes.Add(new Lifecycle.Invocation { owner = this, method = methodName, due = Time.now + time });
         }
 
+        public bool IsInvoking(string methodName)
+        {
+            return Lifecycle.invokes.Exists(inv => inv.owner == this && inv.method == methodName);
+        }
+
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return Lifecycle.StartCoroutine(this, routine);

@@ -102,8 +102,8 @@ public class AllyScript : Friendlies
         if (idleTimer >= idleTime)
         {
             idleTimer = 0;
-            int x = Random.Range(-3, 3);
-            int y = Random.Range(-3, 3);
+            int x = Random.Range(-3, 4);
+            int y = Random.Range(-3, 4);
             Point p = new Point(Mathf.Clamp(GridPosition.X + x, 15, 25), Mathf.Clamp(GridPosition.Y + y, 19, 29));
             if (Singleton<LevelManager>.Instance.InBounds(p))
             {
@@ -119,7 +119,7 @@ public class AllyScript : Friendlies
         if(myTurret != null)
         {
             Point differnce = GridPosition - myTurret.GridPosition;
-            int distance = differnce.X + differnce.Y;
+            int distance = Mathf.Abs(differnce.X) + Mathf.Abs(differnce.Y);
             if(Mathf.Abs(distance) == 1)
             {
                 myTurret.StartAttacking();
@@ -218,7 +218,7 @@ public class AllyScript : Friendlies
 
         public void FindClosest(State resource)
         {
-            int iterations = Singleton<LevelManager>.Instance.mapSize.X * Singleton<LevelManager>.Instance.mapSize.X;
+            int iterations = 4 * Mathf.Max(Singleton<LevelManager>.Instance.mapSize.X, Singleton<LevelManager>.Instance.mapSize.Y) * Mathf.Max(Singleton<LevelManager>.Instance.mapSize.X, Singleton<LevelManager>.Instance.mapSize.Y);
             x = GridPosition.X;
             y = GridPosition.Y;
             di = 1;

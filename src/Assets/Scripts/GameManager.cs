@@ -699,7 +699,7 @@ public class GameManager : Singleton<GameManager>
     private void DisplayHealth()
     {
         healthBar.fillAmount = MyHut.myHealth / (MyHut.totalHealth * 1f);
-        if (MyHut.myHealth <= 0)
+        if (MyHut.myHealth <= 0 && !gameOver)
         {
             GameOver();
         }

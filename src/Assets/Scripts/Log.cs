@@ -23,6 +23,7 @@ public class Log : MonoBehaviour
     {
         // set the positions that need to be held.
         target = targetPosition;
+        direction = directionTarget;
         ready = true;
     }
 

@@ -143,7 +143,10 @@ public abstract class BuildingsSuperClass : MonoBehaviour
 
     protected void Volume(float vol)
     {
-        GetComponent<AudioSource>().volume = vol;
+        if(GetComponent<AudioSource>() != null)
+        {
+            GetComponent<AudioSource>().volume = vol;
+        }
     }
 
     public void SelectObject()
@@ -157,7 +160,7 @@ public abstract class BuildingsSuperClass : MonoBehaviour
         {
             myHealth -= damage;
 
-            if (myHealth <= 0)
+            if (myHealth <= 0 && myHealth + damage > 0)
             {
                 GetComponent<Animator>().SetTrigger("Destroy");
                 RemoveFromGameManager();

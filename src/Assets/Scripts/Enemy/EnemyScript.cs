@@ -203,7 +203,7 @@ public class EnemyScript : MonoBehaviour
         {
             Singleton<GameManager>.Instance.RemoveEnemy(this);
         }
-        if(myType.myType == EnemyTypeEnum.Boss && !Singleton<GameManager>.Instance.gameOver)
+        if(myType.myType == EnemyTypeEnum.Boss && Singleton<GameManager>.Instance != null && !Singleton<GameManager>.Instance.gameOver)
         {
             Singleton<InterfaceManager>.Instance.healthbar.SetActive(false);
         }
@@ -411,29 +411,29 @@ public class EnemyScript : MonoBehaviour
         }
         else if(currentPosition.Y > nextPositoin.Y && currentPosition.X == nextPositoin.X )
         {
-            //normal increment downwards
+            //normal increment upwards
             enemyAnimator.SetInteger("Horizontal",0);
-            enemyAnimator.SetInteger("Verticle",-1);
+            enemyAnimator.SetInteger("Verticle",1);
 
         }
         else if(currentPosition.Y < nextPositoin.Y && currentPosition.X == nextPositoin.X )
         {
-            // normal increment upwards
+            // normal increment downwards
             enemyAnimator.SetInteger("Horizontal",0);
-            enemyAnimator.SetInteger("Verticle",1);
+            enemyAnimator.SetInteger("Verticle",-1);
 
         }
         else if(currentPosition.Y == nextPositoin.Y && currentPosition.X < nextPositoin.X )
         {
             //normal increments
-            enemyAnimator.SetInteger("Horizontal",-1);
+            enemyAnimator.SetInteger("Horizontal",1);
             enemyAnimator.SetInteger("Verticle",0);
 
         }
         else if(currentPosition.Y == nextPositoin.Y && currentPosition.X > nextPositoin.X )
         {
             //normal increments
-            enemyAnimator.SetInteger("Horizontal",1);
+            enemyAnimator.SetInteger("Horizontal",-1);
             enemyAnimator.SetInteger("Verticle",0);
         }
         else if(currentPosition.Y < nextPositoin.Y && currentPosition.X < nextPositoin.X )

@@ -202,5 +202,7 @@ public abstract class ResourceObjects : Singleton<ResourceObjects>
     {
         GameManager.EnableColliders -= EnableCollider;
         GameManager.DisableColliders -= DisableCollider;
+        GameManager.UpdateMedia -= Speed;
+        InterfaceManager.UpdateMedia -= Volume;
     }
 }

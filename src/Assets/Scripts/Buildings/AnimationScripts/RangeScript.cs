@@ -98,7 +98,7 @@ public class RangeScript : MonoBehaviour
 
     private void CleanList()
     {
-        for (int i = 0; i < Enemies.Count; i++)
+        for (int i = Enemies.Count - 1; i >= 0; i--)
         {
             if(Enemies[i] == null)
             {
