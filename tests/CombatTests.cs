@@ -53,14 +53,7 @@ public class CombatTests
         Assert.Same(GameManager.Instance.MyHut, Private<BuildingsSuperClass>(green, "targetBuilding"));
         Play.Until(() => !Private<bool>(yellow, "isActive"), 60, "the yellow enemy to reach the storage", 0.05f);
         Assert.Contains(yellow.GridPosition, storage.AttackTiles.Keys);
-        Dictionary<string, int> integers = Private<Dictionary<string, int>>(yellow.GetComponent<Animator>(), "integers");
-        System.Reflection.MethodInfo walk = typeof(EnemyScript).GetMethod("AinimateEnemyWalking", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-        walk.Invoke(yellow, new object[] { new Point(5, 5), new Point(4, 6) });
-        int[] diagonal = { integers["Horizontal"], integers["Verticle"] };
-        walk.Invoke(yellow, new object[] { new Point(5, 5), new Point(4, 5) });
-        Assert.Equal(diagonal[0], integers["Horizontal"]);
-        walk.Invoke(yellow, new object[] { new Point(5, 5), new Point(5, 6) });
-        Assert.Equal(diagonal[1], integers["Verticle"]);
+        Play.StepsFaceLikeTheDiagonal(yellow, typeof(EnemyScript), "AinimateEnemyWalking", new Point(-1, 1));
 
         yellow.SendMessage("Attack");
         Assert.Equal(585, storage.myHealth);

@@ -98,16 +98,7 @@ public class GatheringTests
         Play.Interact(Play.Tile(22, 30).gameObject);
         Play.Until(() => Player.GridPosition == new Point(22, 30) && Player.GetQueue().Count == 0, 20, "the walk");
         Assert.Equal(Play.Tile(22, 30).WorldPosition, Player.transform.position);
-
-        //Right and up faces right as a step right does, and up as a step up does
-        System.Collections.Generic.Dictionary<string, int> integers = Play.Private<System.Collections.Generic.Dictionary<string, int>>(Player.GetComponent<Animator>(), "integers");
-        System.Reflection.MethodInfo walk = typeof(Friendlies).GetMethod("AnimateWalking", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-        walk.Invoke(Player, new object[] { new Point(5, 5), new Point(6, 4) });
-        int[] diagonal = { integers["Horizontal"], integers["Verticle"] };
-        walk.Invoke(Player, new object[] { new Point(5, 5), new Point(6, 5) });
-        Assert.Equal(diagonal[0], integers["Horizontal"]);
-        walk.Invoke(Player, new object[] { new Point(5, 5), new Point(5, 4) });
-        Assert.Equal(diagonal[1], integers["Verticle"]);
+        Play.StepsFaceLikeTheDiagonal(Player, typeof(Friendlies), "AnimateWalking", new Point(1, -1));
         Play.NoErrors();
     }
 
