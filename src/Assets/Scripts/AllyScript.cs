@@ -218,7 +218,8 @@ public class AllyScript : Friendlies
 
         public void FindClosest(State resource)
         {
-            int iterations = 4 * Mathf.Max(Singleton<LevelManager>.Instance.mapSize.X, Singleton<LevelManager>.Instance.mapSize.Y) * Mathf.Max(Singleton<LevelManager>.Instance.mapSize.X, Singleton<LevelManager>.Instance.mapSize.Y);
+            int side = 2 * Mathf.Max(Singleton<LevelManager>.Instance.mapSize.X, Singleton<LevelManager>.Instance.mapSize.Y);
+            int iterations = side * side;
             x = GridPosition.X;
             y = GridPosition.Y;
             di = 1;
